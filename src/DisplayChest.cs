@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty animator state behaviour; it adds no logic.
+/// </summary>
+public class DisplayChest : StateMachineBehaviour {
+}

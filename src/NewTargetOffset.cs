@@ -1,0 +1,29 @@
+using Network_Scripts;
+using UnityEngine;
+
+
+
+/// <summary>
+/// On leaving the trigger, gives the local camera a new look-at offset and smoothing.
+/// </summary>
+public class NewTargetOffset : MonoBehaviour
+{
+    public float New_Smoothing;
+    public Vector3 New_TargetOffset;
+
+
+    void OnTriggerExit(Collider _hit)
+    {
+
+        Player_Network_Setup Player = _hit.GetComponent<Player_Network_Setup>();
+        if (Player.isLocalPlayer)
+        {
+            CameraPattern Cam = Camera.main.GetComponent<CameraPattern>();
+            Cam.TargetOffset = New_TargetOffset;
+            Cam.Smoothing = New_Smoothing;
+            // Resetting ChronoSmoothing makes the new smoothing start counting from zero.
+            Cam.ChronoSmoothing = 0;
+        }
+
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class Spell2 : SpellsScript
+{
+    public float Duration = 0.0f;
+    [HideInInspector]
+    public Vector3 Direction;
+    public int Damages = 0;
+    public string DealsDamagesOn;
+
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        Duration -= Time.deltaTime;
+        if (Duration <= 0)
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    void OnTriggerStay(Collider _col)
+    {
+        if (_col.tag == DealsDamagesOn)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TriggerSound : MonoBehaviour {
+	public AudioClip SoundPlayed;
+
+	void OnTriggerEnter (Collider _hit) {
+		AudioSource Source = _hit.GetComponent<AudioSource>();
+		if (_hit.GetComponent<Player_Network_Setup>().isLocalPlayer) {
+			PlayerSourceBehavior PSB = _hit.GetComponent<PlayerSourceBehavior> ();
+			PSB.Chrono = PSB.SoundCoolddown + Random.Range (0.0f, PSB.RandomDelayRange);
+			PSB.AllowPlay = false;
+			Source.Stop ();
+			Source.clip = SoundPlayed;
+			Source.Play ();
+		}
+	}
+}
