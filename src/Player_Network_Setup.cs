@@ -1,0 +1,35 @@
+/*
+ * Network set-up of a player object. Every copy, on every client, is named after its network id,
+ * so the ClientRpc methods that receive a player's name find the same player with GameObject.Find.
+ * The copy owned by this side becomes PlayerLocal, records whether this side hosts, and becomes
+ * the target of the main camera's CameraPattern.
+ */
+using UnityEngine;
+using UnityEngine.Networking;
+
+// The camera trigger scripts import this namespace for the player's network scripts; the scripts
+// themselves are declared in the global namespace, where the HUD finds them too.
+namespace Network_Scripts
+{
+}
+
+public class Player_Network_Setup : NetworkBehaviour
+{
+    // Le joueur de ce poste, lu par le HUD
+    public static GameObject PlayerLocal;
+
+    void Start()
+    {
+        // netId is the same on the server and on every client, so the name is too.
+        gameObject.name = "Player" + netId;
+
+        if (isLocalPlayer)
+        {
+            PlayerLocal = gameObject;
+            // Read by NetworkManagerCustom.DeleteTable to know whether leaving stops a host or a
+            // client.
+            NetworkInfo.bIsServer = isServer;
+            Camera.main.GetComponent<CameraPattern>().SetTarget(transform);
+        }
+    }
+}
