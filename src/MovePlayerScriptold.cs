@@ -699,7 +699,7 @@ public class MovePlayerScriptold : NetworkBehaviour {
 
         // Faces the MOUSEPrefab's position, not the target, before spawning the hitbox.
         transform.LookAt(GetComponent<SpellPlayer>().MOUSEPrefab.transform.position);
-        GetComponent<SpellPlayer>().CallCmdInstanciateSpell("MinoCaC", gameObject, GetComponent<SpellPlayer>().MOUSEPrefab,
+        GetComponent<SpellPlayer>().CmdInstanciateSpell("MinoCaC", gameObject, GetComponent<SpellPlayer>().MOUSEPrefab,
             (new Vector3(transform.position.x, transform.position.y + 3f, transform.position.z) + 2 * transform.forward), Quaternion.Euler(new Vector3(0, 0, 0)));
 
     }
