@@ -5,7 +5,7 @@
 using System;
 using UnityEngine;
 
-public class ArrayExtension
+public static class ArrayExtension
 {
     /// <summary>
     /// Every element shifts up one slot to free index 0, so AddStart([a, b], c) gives [c, a, b].
@@ -21,7 +21,7 @@ public class ArrayExtension
         return tempStat;
     }
 
-    public static T[] Add<T>(T[] _array, T obj)
+    public static T[] Add<T>(this T[] _array, T obj)
     {
         T[] tempStat = new T[_array.Length + 1];
         for (int i = 0; i < _array.Length; i++)
@@ -36,7 +36,7 @@ public class ArrayExtension
     /// Only the first element equal to obj is removed and later duplicates stay, so Remove([a, b,
     /// a], a) gives [b, a].
     /// </summary>
-    public static T[] Remove<T>(T[] _array, T obj)
+    public static T[] Remove<T>(this T[] _array, T obj)
     {
         int index = Array.FindIndex(_array, t => t.Equals(obj));
         if (index < 0)

@@ -29,12 +29,12 @@ public abstract class SpellsScript : NetworkBehaviour, ISPell
     //les stats
     RPGStatCollection collec;
     RPGStatModifiable[] ElemsAtt;
-    public abstract void EntityEnter(GameObject _Target);
-    public abstract void EntityStay(GameObject _Target);
-    public abstract void EntityExit(GameObject _Target);
-    public abstract void SpellStart();
-    public abstract void SpellUpdate();
-    public abstract void SpellEnd();
+    public virtual void EntityEnter(GameObject _Target) { }
+    public virtual void EntityStay(GameObject _Target) { }
+    public virtual void EntityExit(GameObject _Target) { }
+    public virtual void SpellStart() { }
+    public virtual void SpellUpdate() { }
+    public virtual void SpellEnd() { }
 
     [HideInInspector]
     public float CooldownTime

@@ -56,6 +56,18 @@ namespace UnityEngine
                     if (need != null && GetComponent(need) == null) AddComponent(need);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
+            if (c is RectTransform)
+            {
+                var old = transform; var rt = (RectTransform)c;
+                rt.m_vLocalPosition = old.m_vLocalPosition; rt.m_qLocalRotation = old.m_qLocalRotation; rt.m_vLocalScale = old.m_vLocalScale;
+                rt.m_parent = old.m_parent; rt.m_children.AddRange(old.m_children);
+                foreach (Transform child in old.m_children) child.m_parent = rt;
+                if (old.m_parent != null) old.m_parent.m_children[old.m_parent.m_children.IndexOf(old)] = rt;
+                old.m_bDestroyed = true;
+                m_components[0] = rt;
+                EngineHost.Register(c);
+                return c;
+            }
             m_components.Add(c);
             EngineHost.Register(c);
             if (activeInHierarchy) EngineHost.Awaken(c);
@@ -167,7 +179,7 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
     }
 
-    public sealed class Transform : Component, IEnumerable
+    public class Transform : Component, IEnumerable
     {
         internal Vector3 m_vLocalPosition = Vector3.zero;
         internal Quaternion m_qLocalRotation = Quaternion.identity;
@@ -270,7 +282,8 @@ namespace UnityEngine
         public void DetachChildren() { foreach (Transform c in m_children.ToList()) c.SetParent(null, true); }
     }
 
-    public sealed class RectTransform : Component
+    /// <summary>A UI element's transform: it takes the place of the object's Transform.</summary>
+    public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; }
         public Vector2 anchoredPosition { get; set; }

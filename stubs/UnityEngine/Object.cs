@@ -120,6 +120,7 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
         {
             var go = new GameObject(src.name, false);
+            if (src.transform is RectTransform) go.AddComponent<RectTransform>();
             map[src] = go;
             go.tag = src.tag; go.layer = src.layer; go.m_bActiveSelf = src.m_bActiveSelf;
             map[src.transform] = go.transform;
