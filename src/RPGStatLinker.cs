@@ -13,7 +13,7 @@ public abstract class RPGStatLinker
     /// <summary>
     /// The stat the attribute is linked to.
     /// </summary>
-    public RPGStat Stat
+    protected RPGStat Stat
     {
         get { return m_Stat; }
     }

@@ -156,6 +156,8 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Live<MonoBehaviour>()) RunCoroutines(mb);
             foreach (Component c in Live<Component>()) if (!c.m_bDestroyed) c.EngineUpdate(Time.deltaTime);
             Broadcast("LateUpdate");
+            foreach (Camera cam in Live<Camera>())
+                if (cam.enabled) SendToObject(cam.gameObject, "OnRenderImage", new RenderTexture(Screen.width, Screen.height, 24), null);
             GUI.BeginFrame();
             Broadcast("OnGUI");
             GUI.EndFrame();

@@ -167,7 +167,7 @@ namespace UnityEngine
             for (Type t = src.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.Name == "m_gameObject") continue;
+                    if (f.Name == "m_gameObject" || f.Name == "m_bAwoken" || f.Name == "m_bStarted") continue;
                     if (serializedOnly && !Serialized(f)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
