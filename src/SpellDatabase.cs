@@ -33,7 +33,7 @@ public class SpellDatabase : ScriptableObject, ISerializationCallbackReceiver
         }
         // The index is the array length before adding: 0, 1, 2...
         obj.Index = Spells.Length;
-        Spells = ArrayExtension.Add(Spells, obj);
+        Spells = Spells.Add(obj);
         S_NameDB.Add(obj.name, obj);
         S_IndexDB.Add(obj.Index, obj);
     }

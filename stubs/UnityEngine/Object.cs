@@ -95,7 +95,7 @@ namespace UnityEngine
             if (srcGo == null)
             {
                 var map0 = new Dictionary<object, object>();
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                var copy = (Object)New(original.GetType());
                 map0[original] = copy;
                 CopyFields(original, copy, map0, false);
                 copy.name = original.name + "(Clone)";
@@ -144,6 +144,13 @@ namespace UnityEngine
                 go.transform.m_children.Add(cgo.transform);
             }
             return go;
+        }
+
+        /// <summary>A new instance, through its parameterless constructor where it has one.</summary>
+        static object New(Type t)
+        {
+            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(t);
         }
 
         static bool Serialized(FieldInfo f)
@@ -198,7 +205,7 @@ namespace UnityEngine
             }
             if (t.IsValueType) return v;
             if (!t.IsSerializable || v is Delegate) return v;
-            object copy = Activator.CreateInstance(t, true);
+            object copy = New(t);
             map[v] = copy;
             CopyFields(v, copy, map, false);
             return copy;
