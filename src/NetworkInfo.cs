@@ -1,11 +1,17 @@
 /*
- * What this side is in the current game. Player_Network_Setup sets it when the local player
- * starts.
+ * What this side is in the current game, read by NetworkManagerCustom.DeleteTable to know whether
+ * leaving stops a host or a client. The local player's copy sets it when it starts.
  */
-public static class NetworkInfo
+using UnityEngine.Networking;
+
+public class NetworkInfo : NetworkBehaviour
 {
-    /// <summary>
-    /// True while this side hosts the game (server and local client), false when it joined one.
-    /// </summary>
+    // Vrai quand ce poste heberge la partie (serveur et client local), faux quand il l'a rejointe
     public static bool bIsServer;
+
+    void Start()
+    {
+        if (isLocalPlayer)
+            bIsServer = isServer;
+    }
 }

@@ -1,8 +1,7 @@
 /*
  * Network set-up of a player object. Every copy, on every client, is named after its network id,
  * so the ClientRpc methods that receive a player's name find the same player with GameObject.Find.
- * The copy owned by this side becomes PlayerLocal, records whether this side hosts, and becomes
- * the target of the main camera's CameraPattern.
+ * The copy owned by this side becomes PlayerLocal and becomes the target of the main camera's CameraPattern.
  */
 using UnityEngine;
 using UnityEngine.Networking;
@@ -26,9 +25,6 @@ public class Player_Network_Setup : NetworkBehaviour
         if (isLocalPlayer)
         {
             PlayerLocal = gameObject;
-            // Read by NetworkManagerCustom.DeleteTable to know whether leaving stops a host or a
-            // client.
-            NetworkInfo.bIsServer = isServer;
             Camera.main.GetComponent<CameraPattern>().SetTarget(transform);
         }
     }
