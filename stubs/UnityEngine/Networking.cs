@@ -218,6 +218,8 @@ namespace UnityEngine.Networking
             m_tcp = new TcpClient();
             try { m_connect = m_tcp.ConnectAsync(address, port); }
             catch (Exception e) { m_connect = Task.FromException(e); }
+            // The frame waits a moment for the connect, so that runs repeat whatever the machine's speed
+            try { m_connect.Wait(1000); } catch (Exception) { }
         }
 
         /// <summary>The host closed the connection (it never sends anything, so readable means closed).</summary>

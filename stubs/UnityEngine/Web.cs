@@ -1,6 +1,7 @@
-// Stand-in of the game engine (Unity): its web requests. WWW makes a real HTTP GET, or a form POST, in the
-// background through HttpWebRequest with the default proxy (under Mono, the http_proxy environment
-// variable), and is waited on by `yield return www` until it is done.
+// Stand-in of the game engine (Unity): its web requests. WWW makes a real HTTP GET, or a form POST, through
+// HttpWebRequest with the default proxy (under Mono, the http_proxy environment variable). The request is
+// made when the WWW is created and the frame waits for its answer, so that runs repeat exactly whatever
+// the machine's speed; `yield return www` then goes on at the next frame.
 using System;
 using System.IO;
 using System.Net;
@@ -37,7 +38,7 @@ namespace UnityEngine
         {
             m_url = url;
             byte[] body = form == null ? null : form.data;
-            ThreadPool.QueueUserWorkItem(_ => Run(body));
+            Run(body);
         }
 
         public bool isDone { get { return m_bDone; } }
