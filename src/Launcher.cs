@@ -195,14 +195,37 @@ public static class Launcher
             pManager.playerPrefab = m_pJoueur;
             pManager.onlineScene = "Niveau";
             pManager.offlineScene = "Menu";
+            Panneau(pManager);
             pReseau.AddComponent<MenuOptionScript>();
         });
+    }
+
+    /// <summary>The custom panel's buttons show blank art, each named after its button.</summary>
+    static void Panneau(NetworkManagerCustom pManager)
+    {
+        pManager.SprtRefresh = new Texture2D(1, 1) { name = "Actualiser" };
+        pManager.SprtCreer = new Texture2D(1, 1) { name = "Creer" };
+        pManager.SprtQuitter = new Texture2D(1, 1) { name = "Fermer" };
+        pManager.SprtBouttonRejoindre = new Texture2D(1, 1) { name = "Rejoindre" };
+    }
+
+    /// <summary>
+    /// The level's menu canvas: the menu's buttons, which the lobby's message boxes disable in every
+    /// scene (NetworkManagerCustom.OnGUI finds them by name). Nothing is wired to them in the level.
+    /// </summary>
+    static void MenuEnJeu()
+    {
+        GameObject pCanvas = Objet("CanvasMenu", null);
+        pCanvas.AddComponent<Canvas>();
+        foreach (string szBouton in new[] { "ButtonStartHost", "ButtonSettingJoin", "ButtonSettings", "ButtonCredit", "ButtonCreajeux", "ButtonQuit" })
+            Objet(szBouton, pCanvas.transform).AddComponent<Button>();
     }
 
     static void Niveau()
     {
         Scene(() =>
         {
+            MenuEnJeu();
             GameObject pSol = Objet("Terrain", null);
             TerrainData pDonnees = new TerrainData { heightmapResolution = 257, size = new Vector3(200f, 50f, 200f) };
             Terrain pTerrain = pSol.AddComponent<Terrain>();

@@ -373,6 +373,7 @@ public class NetworkManagerCustom : NetworkManager
         
         // Converted here so the value sent is the time accumulated up to this moment.
         sTempsDeJeux = TransformTemps(fTempsdeJeux);
+        fTempsdeJeux = 0.0f;
 
         string sDateTime = System.DateTime.Now.ToString("dd/MM/yy HH:mm:ss");
         WWWForm form = new WWWForm();
@@ -1037,7 +1038,6 @@ public class NetworkManagerCustom : NetworkManager
         textAdressARejoindre = "Rejoindre IP";
         selectionGridInt = 0;
 
-        fTempsdeJeux = 0.0f;
         sTempsDeJeux = "00:00:00";
         // bCommentairePossible is set on entering a game scene, so the rating is asked for once
         // per return from a game.
