@@ -31,11 +31,9 @@ public sealed class LobbyServer : IDisposable
     public static void Main(string[] args)
     {
         int iPort = args.Length > 0 ? int.Parse(args[0]) : 8080;
-        using (new LobbyServer(iPort))
-        {
-            Console.WriteLine("[lobby] listening on port " + iPort + "; the game runs with http_proxy=http://127.0.0.1:" + iPort + " (Enter stops)");
-            Console.ReadLine();
-        }
+        new LobbyServer(iPort);
+        Console.WriteLine("[lobby] listening on port " + iPort + "; the game runs with http_proxy=http://127.0.0.1:" + iPort + " (Ctrl+C stops)");
+        System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
     }
 
     void Recevoir(IAsyncResult ar)
