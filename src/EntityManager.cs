@@ -23,10 +23,10 @@ public class EntityManager : AlterationManager
         // AlterationManager scales non-damage alterations by 1 - Willpower, so here a power of 0.8
         // counts as 0.4.
         Willpower = .5f; //50% default resist alteration
-        STATS[(int)Stats.Element.Fire] = FireAffinity;
-        STATS[(int)Stats.Element.Water] = WaterAffinity;
-        STATS[(int)Stats.Element.Wind] = WindAffinity;
-        STATS[(int)Stats.Element.Earth] = EarthAffinity;
+        STATS[(int)Stats.Defensive.ResElemMin + (int)Stats.Element.Fire] = FireAffinity;
+        STATS[(int)Stats.Defensive.ResElemMin + (int)Stats.Element.Water] = WaterAffinity;
+        STATS[(int)Stats.Defensive.ResElemMin + (int)Stats.Element.Wind] = WindAffinity;
+        STATS[(int)Stats.Defensive.ResElemMin + (int)Stats.Element.Earth] = EarthAffinity;
 
         Constitution = Life;
         MouvSpeed = Speed;

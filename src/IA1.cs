@@ -194,7 +194,6 @@ public class IA1 : CaracObjet
 				i = m_iLengthSpell;
 			}
 		}
-		m_fAlerte = 10f;
 	}
 	public GameObject Claws1;
 	public GameObject Claws2;

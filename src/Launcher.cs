@@ -120,11 +120,29 @@ public static class Launcher
     {
         GameObject pEnnemi = Objet("Enemy Distance", m_pPrefabs);
         pEnnemi.layer = LayerMask.NameToLayer("mechant");
+        pEnnemi.tag = "Enemy";
         pEnnemi.AddComponent<RPGDefaultStats>();
-        pEnnemi.AddComponent<IA1>();
+        IA1 pIA = pEnnemi.AddComponent<IA1>();
+        // Le sang de saigner, retiré après une seconde
+        GameObject pSang = Objet("Sang", m_pPrefabs);
+        pSang.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+        pSang.AddComponent<destroytimer>().m_fTimer = 1f;
+        pIA.m_Sang = pSang;
         pEnnemi.AddComponent<SpellContainer>();
         pEnnemi.AddComponent<Ragdoll>();
-        pEnnemi.AddComponent<Animator>();
+        // Les états que lit IA1 : un coup reçu (RandTakeDamages 0 ou 1) passe par un état de tag TakeDam
+        Animator pAnim = pEnnemi.AddComponent<Animator>();
+        pAnim.AddState("idle");
+        for (int i = 0; i < 2; i++)
+        {
+            pAnim.AddState("TakeDam" + (i + 1), 0.5f, "TakeDam");
+            pAnim.AddTransition("Any", "TakeDam" + (i + 1), "RandTakeDamages==" + i);
+            pAnim.AddTransition("TakeDam" + (i + 1), "idle");
+        }
+        pAnim.SetInteger("RandTakeDamages", -1);
+        pAnim.SetInteger("RandAttack", -1);
+        pEnnemi.AddComponent<AudioSource>().playOnAwake = false;
+        pEnnemi.AddComponent<PlayerSourceBehavior>().Clips = new[] { AudioClip.Create("cri", 44100, 1, 44100, false) };
         SphereCollider pCollider = pEnnemi.AddComponent<SphereCollider>();
         pCollider.center = new Vector3(0f, 0.5f, 0f);
         Objet("polySurface7", Objet("fin", pEnnemi.transform).transform).AddComponent<MeshRenderer>();
@@ -133,6 +151,8 @@ public static class Launcher
         pEntite.serialattribute.Add(new EntityObject.SerializedAttrib(RPGStatType.Health, 60));
         pEntite.serialattribute.Add(new EntityObject.SerializedAttrib(RPGStatType.MoveSpeed, 80));
         pEntite.spells = new int[] { pSorts["fleche"].Index };
+        // Les flèches des ennemis touchent le joueur (la couche du tireur reste exclue)
+        pSorts["fleche"].targetLayerMask = LayerMask.GetMask("mechant", "player");
         EntityDatabase pBase = ScriptableObject.CreateInstance<EntityDatabase>();
         pBase.Add(pEntite);
         return pBase;

@@ -149,8 +149,10 @@ namespace UnityEngine
             while (s_fFixedAccum >= FixedStep - 1e-6f)
             {
                 s_fFixedAccum -= FixedStep;
+                Time.s_bFixed = true;
                 Broadcast("FixedUpdate");
                 Physics.Simulate(FixedStep);
+                Time.s_bFixed = false;
             }
             Broadcast("Update");
             foreach (MonoBehaviour mb in Live<MonoBehaviour>()) RunCoroutines(mb);
@@ -263,7 +265,9 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime { get { return 1f / 60f; } }
+        internal static bool s_bFixed;
+        /// <summary>1/60 s a frame; the fixed step inside FixedUpdate and the physics step, as the engine gives it.</summary>
+        public static float deltaTime { get { return s_bFixed ? EngineHost.FixedStep : 1f / 60f; } }
         public static float fixedDeltaTime { get { return EngineHost.FixedStep; } set { } }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
