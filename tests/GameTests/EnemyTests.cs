@@ -126,6 +126,9 @@ public class EnemyTests : IDisposable
         EngineHost.RunFrames(400);
         Assert.InRange(Distance(ennemi, Joueur), 14.5f, 15.6f);
         Assert.True(Joueur.m_fVie < 100);
+        Joueur.Kill();
+        EngineHost.RunFrames(10);
+        Assert.Null(ennemi.m_Target);
     }
 
     [Fact]
@@ -135,8 +138,14 @@ public class EnemyTests : IDisposable
         EngineHost.RunFrames(90);
         Assert.True(Distance(proche, Joueur) > 2.5f);
 
-        // Un allié à 8 du premier, hors de portée du joueur, reçoit l'alerte
+        // Derrière un mur, le joueur n'est pas vu ; un allié à 8 du premier, hors de portée du joueur, reçoit l'alerte
+        GameObject mur = new GameObject("Mur");
+        mur.transform.position = new Vector3(90f, 1f, 100f);
+        mur.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 10f);
         IA1 ennemi = Ennemi(82f, 100f), allie = Ennemi(74f, 100f);
+        EngineHost.RunFrames(20);
+        Assert.Null(ennemi.m_Target);
+        Object.Destroy(mur);
         EngineHost.RunFrames(20);
         Assert.Same(Joueur, ennemi.m_Target);
         Assert.Same(Joueur, allie.m_Target);
