@@ -1,6 +1,6 @@
 /*
- * Decrements the shared LancementFin boss counter, and logs it, on every frame in which this
- * object's CaracObjet life is at or below zero.
+ * Decrements the shared LancementFin boss counter, and logs it, once: the first frame in which
+ * this object's CaracObjet life is at or below zero.
  */
 using UnityEngine;
 using System.Timers;
@@ -22,6 +22,7 @@ public class CompteurBoss : MonoBehaviour
         {
             Debug.Log("un de moins, reste : " + LancementFin.Compteur);
             LancementFin.Compteur--;
+            enabled = false;
         }
 
 
