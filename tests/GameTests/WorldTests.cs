@@ -2,14 +2,33 @@
 // hold for them (a boss, a portal, a tower, a lever...), the player walked through their triggers.
 using System;
 using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 
 [Collection("Engine")]
 public class WorldTests : IDisposable
 {
     readonly Jeu m_jeu = new Jeu();
+    readonly Transform m_prefabs = new GameObject("Prefabs du monde").transform;
+
+    public WorldTests() { m_prefabs.gameObject.SetActive(false); UnityEngine.Object.DontDestroyOnLoad(m_prefabs.gameObject); }
 
     public void Dispose() { m_jeu.Dispose(); }
+
+    /// <summary>A prefab: it waits under an inactive parent, as the launcher's do.</summary>
+    GameObject Prefab(string nom, params Type[] composants)
+    {
+        GameObject go = new GameObject(nom, composants);
+        go.transform.SetParent(m_prefabs, false);
+        return go;
+    }
+
+    static AudioSource Son(GameObject go, float secondes)
+    {
+        AudioSource son = go.GetComponent<AudioSource>() ?? go.AddComponent<AudioSource>();
+        son.clip = AudioClip.Create("son", (int)(44100 * secondes), 1, 44100, false);
+        return son;
+    }
 
     static GameObject Objet(string nom, Vector3 pos, params Type[] composants)
     {
@@ -86,5 +105,48 @@ public class WorldTests : IDisposable
         Marcher(new Vector3(110f, 0f, 100f));
         EngineHost.RunFrames(1);
         Assert.Equal(3, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void W2_ABrokenObjectLeavesItsChestWhereItStoodAndItsDebrisFly()
+    {
+        m_jeu.JouerSeul();
+        GameObject coffre = Prefab("Coffre", typeof(NetworkIdentity), typeof(Animator), typeof(ChestOpenSound));
+        Animator anim = coffre.GetComponent<Animator>();
+        anim.AddState("Ferme");
+        anim.AddState("Ouvert");
+        anim.AddBehaviour("Ouvert", ScriptableObject.CreateInstance<DisplayChest>());
+        anim.AddTransition("Ferme", "Ouvert", "EjectCoins");
+        coffre.AddComponent<AudioSource>().playOnAwake = false;
+        coffre.GetComponent<ChestOpenSound>().SoundOpenChestPrefab = Son(Prefab("SonCoffre"), 1f);
+        for (int i = -1; i <= 1; i += 2)
+        {
+            GameObject debris = new GameObject("Debris", typeof(BoxCollider), typeof(Rigidbody), typeof(DestructibleObjUnit));
+            debris.transform.SetParent(coffre.transform, false);
+            debris.transform.localPosition = new Vector3(i, 1f, 0f);
+        }
+        GameObject tonneau = Objet("Tonneau", new Vector3(104f, 0f, 104f), typeof(RPGDefaultStats), typeof(CaracObjet), typeof(DestructibleObject), typeof(BoxCollider));
+        tonneau.layer = LayerMask.NameToLayer("Destructible");
+        tonneau.GetComponent<DestructibleObject>().prefab = coffre;
+        EngineHost.RunFrames(2);
+        tonneau.GetComponent<CaracObjet>().Kill();
+        EngineHost.RunFrames(2);
+
+        Assert.True(tonneau == null);
+        GameObject pose = GameObject.Find("Coffre(Clone)");
+        Assert.Equal(new Vector3(104f, 0f, 104f), pose.transform.position);
+        Transform morceau = pose.transform.GetChild(0);
+        EngineHost.RunFrames(60);
+        Assert.True(morceau.position.x < 102.9f && morceau.position.y < 0.6f);
+
+        pose.GetComponent<Animator>().SetBool("EjectCoins", true);
+        EngineHost.RunFrames(2);
+        Assert.Equal("Ouvert", pose.GetComponent<Animator>().CurrentStateName);
+        AudioSource son = pose.GetComponentInChildren<AudioSource>();
+        Assert.True(son.isPlaying);
+        Assert.Null(pose.GetComponent<ChestOpenSound>());
+        // Les débris sont partis après leur temps (6 s au plus), le son reste
+        EngineHost.RunFrames(300);
+        Assert.Equal(1, pose.transform.childCount);
     }
 }
