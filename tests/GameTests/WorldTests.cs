@@ -149,4 +149,60 @@ public class WorldTests : IDisposable
         EngineHost.RunFrames(300);
         Assert.Equal(1, pose.transform.childCount);
     }
+
+    [Fact]
+    public void W3_ThePlayerPullsTheLeverOpensTheTowerAndPassesTheTriggers()
+    {
+        m_jeu.JouerSeul();
+        Levier levier = Objet("Levier", new Vector3(104f, 0f, 100f), typeof(Levier)).GetComponent<Levier>();
+        Zone(levier.gameObject, new Vector3(2f, 4f, 2f));
+        GameObject chaines = Objet("Chaines", new Vector3(104f, 0f, 90f), typeof(Animator), typeof(Chains));
+        chaines.GetComponent<Chains>().levier = levier;
+
+        GameObject tour = Objet("Tour", new Vector3(110f, 0f, 100f), typeof(Animator), typeof(destroytimer), typeof(TowerSond));
+        Animator anim = tour.GetComponent<Animator>();
+        anim.AddState("Debout");
+        anim.AddState("Chute", 2f);
+        anim.AddTransition("Debout", "Chute", "Open");
+        tour.GetComponent<destroytimer>().enabled = false;
+        tour.GetComponent<destroytimer>().m_fTimer = 3f;
+        tour.GetComponent<TowerSond>().SoundSourcePrefab = Son(Prefab("SonTour", typeof(AudSoShortLife)), 3f);
+        GameObject corps = new GameObject("Corps", typeof(TowerFall));
+        corps.transform.SetParent(tour.transform, false);
+        Zone(corps, new Vector3(2f, 4f, 2f));
+        corps.AddComponent<BoxCollider>().center = new Vector3(0f, 20f, 0f);
+        TowerFall chute = corps.GetComponent<TowerFall>();
+        chute.explosiontime = 0.5f;
+        chute.smoke = Prefab("Fumee");
+        chute.Pont = Prefab("Pont");
+        Rigidbody pierre = new GameObject("Pierre", typeof(Rigidbody)).GetComponent<Rigidbody>();
+        pierre.isKinematic = true;
+        pierre.transform.SetParent(corps.transform, false);
+
+        GameObject mur = Objet("CreaMur", new Vector3(90f, 0f, 110f), typeof(creamur));
+        mur.transform.localScale = new Vector3(2f, 3f, 1f);
+        mur.GetComponent<creamur>().Mur = Prefab("Mur");
+        GameObject eboulement = Objet("Eboulement", new Vector3(116f, 0f, 100f), typeof(TriggerInstantiatePrefab));
+        Zone(eboulement, new Vector3(2f, 4f, 2f));
+        eboulement.GetComponent<TriggerInstantiatePrefab>().Prefab = Prefab("Rochers");
+        EngineHost.RunFrames(2);
+        Assert.False(anim.GetBool("Open") || chaines.GetComponent<Animator>().GetBool("Open"));
+
+        Marcher(new Vector3(120f, 0f, 100f), 30);
+        Marcher(new Vector3(100f, 0f, 100f), 30);
+        Assert.True(chaines.GetComponent<Animator>().GetBool("Open"));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "Rochers(Clone)");
+        Transform copie = GameObject.Find("Mur(Clone)").transform;
+        Assert.Equal(new Vector3(90f, -49.5f, 110f), copie.position);
+        Assert.Equal(new Vector3(2f, 3f, 1f), copie.localScale);
+        // La tour s'ouvre : son son joue, ses pierres tombent à la moitié de la chute
+        Assert.Equal("Chute", anim.CurrentStateName);
+        Assert.True(GameObject.Find("SonTour(Clone)").GetComponent<AudioSource>().isPlaying);
+        Assert.Null(tour.GetComponent<TowerSond>());
+        Assert.True(Attendre(() => !pierre.isKinematic, 60));
+        Assert.False(corps.GetComponent<BoxCollider>().enabled);
+        Assert.NotNull(GameObject.Find("Fumee(Clone)"));
+        Assert.NotNull(GameObject.Find("Pont(Clone)"));
+        Assert.True(Attendre(() => tour == null, 200));
+    }
 }
