@@ -205,4 +205,29 @@ public class WorldTests : IDisposable
         Assert.NotNull(GameObject.Find("Pont(Clone)"));
         Assert.True(Attendre(() => tour == null, 200));
     }
+
+    [Fact]
+    public void W4_LeavingTheZoneCrossFadesTheMusicAndAShortSoundGoesWhenItEnds()
+    {
+        m_jeu.JouerSeul();
+        AudioSource musique = Son(Camera.main.gameObject, 100f);
+        musique.volume = 0.3f;
+        musique.Play();
+        AudioClip suivante = AudioClip.Create("musique2", 44100 * 100, 1, 44100, false);
+        GameObject zone = Objet("ZoneMusique", new Vector3(106f, 0f, 100f), typeof(SwapMusic));
+        Zone(zone, new Vector3(2f, 4f, 2f));
+        zone.GetComponent<SwapMusic>().NextMusic = suivante;
+        GameObject bruit = Objet("Bruit", Vector3.zero, typeof(AudioSource), typeof(AudSoShortLife));
+        Son(bruit, 0.5f).Play();
+
+        Marcher(new Vector3(106f, 0f, 100f), 10);
+        Assert.Equal(0.3f, musique.volume);
+        Assert.True(bruit != null);
+        Marcher(new Vector3(110f, 0f, 100f), 10);
+        Assert.True(musique.volume < 0.2f && musique.clip != suivante);
+        Assert.True(Attendre(() => musique.clip == suivante, 60));
+        Assert.True(musique.isPlaying && musique.volume < 0.01f);
+        Assert.True(Attendre(() => musique.volume == 0.3f, 120));
+        Assert.True(bruit == null);
+    }
 }
