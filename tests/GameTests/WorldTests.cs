@@ -230,4 +230,74 @@ public class WorldTests : IDisposable
         Assert.True(Attendre(() => musique.volume == 0.3f, 120));
         Assert.True(bruit == null);
     }
+
+    /// <summary>An enemy of the level, filed with the enemy manager as its creator files it.</summary>
+    static CaracObjet Ennemi(Vector3 pos, params Type[] composants)
+    {
+        GameObject go = Objet("Ennemi", pos, typeof(RPGDefaultStats), typeof(CaracObjet), typeof(SphereCollider));
+        go.layer = LayerMask.NameToLayer("mechant");
+        foreach (Type t in composants) go.AddComponent(t);
+        CaracObjet carac = go.GetComponent<CaracObjet>();
+        carac.initCarac();
+        EnemyManager1.m_manager.addEnemy(carac);
+        return carac;
+    }
+
+    [Fact]
+    public void W5_LifetimesHitFlashLayersCollidersAndTerrain()
+    {
+        m_jeu.JouerSeul();
+        GameObject minuteur = Objet("Minuteur", Vector3.zero, typeof(destroytimer));
+        minuteur.GetComponent<destroytimer>().m_fTimer = 0.5f;
+        GameObject impact = Objet("Impact", Vector3.zero, typeof(ParticleSystem), typeof(AutoDestructDamage));
+        impact.GetComponent<ParticleSystem>().duration = 1.5f;
+        CaracObjet ennemi = Ennemi(new Vector3(103f, 0f, 100f));
+        Transform fin = new GameObject("fin").transform;
+        fin.SetParent(ennemi.transform, false);
+        new GameObject("polySurface7", typeof(MeshRenderer)).transform.SetParent(fin, false);
+        ennemi.m_Sang = Prefab("Sang", typeof(NetworkIdentity));
+        ennemi.gameObject.AddComponent<HitFeedBack>();
+        GameObject zone = Objet("ZoneCouche", new Vector3(106f, 0f, 100f), typeof(NewLayer));
+        Zone(zone, new Vector3(2f, 4f, 2f));
+        zone.GetComponent<NewLayer>().New_Layer = "TransparencibleObject";
+        GameObject decor = Objet("Decor", Vector3.zero, typeof(BoxCollider), typeof(RetirCollider));
+        GameObject cassable = Objet("Cassable", Vector3.zero, typeof(SphereCollider));
+        cassable.layer = LayerMask.NameToLayer("Destructible");
+        cassable.transform.SetParent(decor.transform);
+        EngineHost.RunFrames(2);
+        Assert.False(decor.GetComponent<BoxCollider>().enabled);
+        Assert.True(cassable.GetComponent<SphereCollider>().enabled);
+
+        ennemi.saigner();
+        EngineHost.RunFrames(1);
+        Material matiere = ennemi.GetComponentInChildren<MeshRenderer>().material;
+        Assert.Equal("Custom/FlashHitMob", matiere.shader.name);
+        Marcher(new Vector3(110f, 0f, 100f));
+        Assert.Equal("TransparencibleObject", LayerMask.LayerToName(Player_Network_Setup.PlayerLocal.layer));
+        Assert.True(minuteur != null && impact != null);
+        EngineHost.RunFrames(30);
+        Assert.True(minuteur == null && impact != null);
+        Assert.Equal("Standard", matiere.shader.name);
+        EngineHost.RunFrames(40);
+        Assert.True(impact == null);
+
+        // Le terrain prend la hauteur du rocher posé dessous ; un autre retire les collisionneurs du décor
+        GameObject rocher = Objet("Rocher", new Vector3(10f, 0f, 10f), typeof(BoxCollider));
+        rocher.GetComponent<BoxCollider>().size = new Vector3(4f, 120f, 4f);
+        TerrainData donnees = new TerrainData { heightmapResolution = 33, size = new Vector3(32f, 600f, 32f) };
+        GameObject terrain = new GameObject("Terrain sculpte", typeof(Terrain), typeof(terrainsculpter), typeof(terraintest));
+        terrain.GetComponent<Terrain>().terrainData = donnees;
+        terrain.GetComponent<terrainsculpter>().m_bSculterOn = true;
+        terrain.GetComponent<terraintest>().m_Objt = Objet("Repere", new Vector3(5f, 0f, 7f)).transform;
+        GameObject retrait = new GameObject("Retrait", typeof(terrainsculpter));
+        retrait.GetComponent<terrainsculpter>().m_pRetirCollid = new[] { decor, rocher };
+        EngineHost.RunFrames(1);
+        Assert.Equal(2, terrain.layer);
+        Assert.Equal(0.1f, donnees.GetHeights(10, 10, 1, 1)[0, 0], 3);
+        Assert.Equal(0f, donnees.GetHeights(20, 20, 1, 1)[0, 0]);
+        Assert.Equal(0.1f, donnees.GetHeights(5, 7, 1, 1)[0, 0]);
+        Assert.Null(decor.GetComponent<BoxCollider>());
+        Assert.Null(rocher.GetComponent<BoxCollider>());
+        Assert.NotNull(cassable.GetComponent<SphereCollider>());
+    }
 }
