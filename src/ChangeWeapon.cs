@@ -51,9 +51,6 @@ public class ChangeWeapon : NetworkBehaviour {
                 {
                     Destroy(renderer);
                     SkinnedMeshRenderer smr = newweapon.AddComponent<SkinnedMeshRenderer>();
-                    // This reassigns smr to the old weapon's renderer, so the mesh goes onto the
-                    // old weapon, which is destroyed below; the added renderer is left unset.
-                    smr = cw.LinkedWeapon.GetComponent<SkinnedMeshRenderer>();
                     smr.sharedMesh = newweapon.GetComponent<MeshFilter>().sharedMesh;
                 }
 

@@ -300,4 +300,37 @@ public class WorldTests : IDisposable
         Assert.Null(rocher.GetComponent<BoxCollider>());
         Assert.NotNull(cassable.GetComponent<SphereCollider>());
     }
+
+    [Fact]
+    public void W6_ThePlayerHoldsACopyOfThePickedWeaponAndFindsItsInventory()
+    {
+        m_jeu.JouerSeul();
+        GameObject joueur = Player_Network_Setup.PlayerLocal;
+        Transform main = new GameObject("Main").transform;
+        main.SetParent(joueur.transform, false);
+        GameObject baton = new GameObject("Baton", typeof(SkinnedMeshRenderer));
+        baton.transform.SetParent(main, false);
+        ChangeWeapon arme = joueur.AddComponent<ChangeWeapon>();
+        arme.LinkedWeapon = baton;
+        GameObject epee = Objet("Epee", new Vector3(102f, 0f, 100f), typeof(PickUpItem), typeof(MeshRenderer), typeof(MeshFilter));
+        Mesh forme = epee.GetComponent<MeshFilter>().sharedMesh = new Mesh();
+        joueur.AddComponent<PlayerInventory>();
+        foreach (string tag in new[] { "MainInventory", "EquipmentSystem" })
+            new GameObject(tag) { tag = tag }.transform.SetParent(joueur.transform, false);
+        AutoLinkPlayer lien = joueur.AddComponent<AutoLinkPlayer>();
+        EngineHost.RunFrames(1);
+
+        arme.TryEquipWeapon(epee);
+        EngineHost.RunFrames(1);
+        GameObject tenue = arme.LinkedWeapon;
+        Assert.True(baton == null);
+        Assert.Equal("Epee(Clone)", tenue.name);
+        Assert.Same(main, tenue.transform.parent);
+        Assert.Null(tenue.GetComponent<PickUpItem>());
+        Assert.Same(forme, ((SkinnedMeshRenderer)tenue.GetComponent<Renderer>()).sharedMesh);
+        Assert.NotNull(epee.GetComponent<PickUpItem>());
+        foreach (string champ in new[] { "inventory", "equipment" })
+            Assert.Equal(champ == "inventory" ? "MainInventory" : "EquipmentSystem",
+                ((GameObject)typeof(AutoLinkPlayer).GetField(champ, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lien)).name);
+    }
 }
