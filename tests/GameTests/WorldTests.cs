@@ -333,4 +333,19 @@ public class WorldTests : IDisposable
             Assert.Equal(champ == "inventory" ? "MainInventory" : "EquipmentSystem",
                 ((GameObject)typeof(AutoLinkPlayer).GetField(champ, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lien)).name);
     }
+
+    [Fact]
+    public void W7_SpaceReadsTheEnemyListsAroundTheAttackTest()
+    {
+        m_jeu.JouerSeul();
+        CaracObjet a = Ennemi(new Vector3(40f, 0f, 40f)), b = Ennemi(new Vector3(41f, 0f, 40f));
+        Objet("AttackTest", new Vector3(40f, 0f, 41f), typeof(AttackTest));
+        EngineHost.RunFrames(2);
+        Array.Clear(EnemyManager1.m_pListFound, 0, 4);
+        Input.Press(KeyCode.Space);
+        EngineHost.RunFrames(1);
+        Input.Release(KeyCode.Space);
+        Assert.Contains(a, EnemyManager1.m_pListFound);
+        Assert.Same(b, a.m_pIANext);
+    }
 }
