@@ -232,11 +232,10 @@ public class WorldTests : IDisposable
     }
 
     /// <summary>An enemy of the level, filed with the enemy manager as its creator files it.</summary>
-    static CaracObjet Ennemi(Vector3 pos, params Type[] composants)
+    static CaracObjet Ennemi(Vector3 pos)
     {
         GameObject go = Objet("Ennemi", pos, typeof(RPGDefaultStats), typeof(CaracObjet), typeof(SphereCollider));
         go.layer = LayerMask.NameToLayer("mechant");
-        foreach (Type t in composants) go.AddComponent(t);
         CaracObjet carac = go.GetComponent<CaracObjet>();
         carac.initCarac();
         EnemyManager1.m_manager.addEnemy(carac);
