@@ -96,6 +96,7 @@ public class CameraManager : MonoBehaviour
         if (CurrentCam != null)
         {
             CurrentCam.Update();
+            NextPosCam = CurrentCam.NextPosCam;
         }
 
         ComputePos();

@@ -17,7 +17,6 @@ public class Following : KarnCam
     }
     public override void UpdatePos()
     {
-        // The manager still has to read this into its own NextPosCam.
         NextPosCam = Target.position + Offset;
     }
 }

@@ -15,6 +15,7 @@ public class GoldText : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		if (!Player) Player = Player_Network_Setup.PlayerLocal;
 		if (Player) 
 		{
 			this.GetComponent<Text> ().text = Player.GetComponent<CaracObjet> ().Gold.ToString () + " G"; 

@@ -33,7 +33,7 @@ public class HideObject : MonoBehaviour
     {
         IsInitialized = false;
         NeedTransparency = false;
-        TargetLayer = LayerMask.GetMask("TransaprencibleObject");
+        TargetLayer = LayerMask.GetMask("TransparencibleObject");
         OpacChrono = 1.0f;
     }
 

@@ -8,7 +8,8 @@ public class KarnCam
 {
     protected Transform m_transform;
 
-    protected Transform Target;
+    // Shared by every pattern, so a new pattern starts with the manager's target
+    protected static Transform Target;
     public float Distance = 0f;
 
     protected bool smoothMove;
@@ -16,7 +17,7 @@ public class KarnCam
     protected Vector3 Offset;
 
     protected Vector3 TargetOffset = Vector3.zero;
-    protected Vector3 NextPosCam;
+    public Vector3 NextPosCam;
 
     #region TRANSPARECE VARIABLES
 

@@ -222,6 +222,7 @@ public static class Launcher
             pPattern.Offset = new Vector3(0f, 12f, -8f);
             pPattern.Smoothing = 5f;
             pPattern.Target = pSol.transform;
+            pCamera.AddComponent<HideObject>();
 
             SpellManager pSorts = Objet("SpellManager", null, "SpellManager").AddComponent<SpellManager>();
             pSorts.Spells = Array.ConvertAll(s_szSortsJoueur, szSort => m_pSorts[szSort].Prefab.transform);
