@@ -102,4 +102,126 @@ public class CameraHudTests : IDisposable
         Assert.Equal("HideObject", mur.tag);
         Assert.Equal(1f, matiere.color.a, 1);
     }
+
+    [Fact]
+    public void C2_EachTriggerMovesTheCameraBetweenPatternsOffsetsAndRails()
+    {
+        Rail railA = Rail<Rail>("RailA", new Vector3(80f, 5f, 95f), new Vector3(120f, 5f, 95f));
+        Rail railB = Rail<Rail>("RailB", new Vector3(80f, 5f, 105f), new Vector3(120f, 5f, 105f));
+        Rail railC = Rail<Rail>("RailC", new Vector3(50f, 5f, 95f), new Vector3(90f, 5f, 95f));
+
+        NewOffset offset = Zone<NewOffset>(60f, 60f);
+        offset.New_Offset = new Vector3(0f, 8f, -6f);
+        offset.New_Smoothing = 3f;
+        Traverser(60f, 60f);
+        Assert.Equal(offset.New_Offset, m_cam.Offset);
+        Assert.InRange(m_cam.Smoothing, 3f, 3.1f);
+
+        NewTargetOffset cible = Zone<NewTargetOffset>(70f, 60f);
+        cible.New_TargetOffset = Vector3.up;
+        Traverser(70f, 60f);
+        Assert.Equal(Vector3.up, m_cam.TargetOffset);
+
+        StatePoint etat = Zone<StatePoint>(80f, 60f);
+        etat.NextPattern = CameraPattern.CamPattern.OnRail;
+        etat.RailName = "RailA";
+        Traverser(80f, 60f);
+        Assert.IsType<RailMover>(m_cam.CurrentState);
+        Assert.Same(railA, m_cam.RailSelected);
+        Proche(new Vector3(100f, 5f, 95f), m_cam.NextPosCam);
+
+        Zone<SwapRailPoint>(60f, 70f).NextRail = railB;
+        Traverser(60f, 70f);
+        Proche(new Vector3(100f, 5f, 105f), m_cam.NextPosCam);
+
+        SwapBetween2Rails deux = Zone<SwapBetween2Rails>(70f, 70f);
+        deux.Rail1 = railA;
+        deux.Rail2 = railB;
+        Traverser(70f, 70f);
+        Assert.Same(railA, m_cam.RailSelected);
+        Traverser(70f, 70f);
+        Assert.Same(railB, m_cam.RailSelected);
+
+        SwapPointLerping lerp = Zone<SwapPointLerping>(80f, 70f);
+        lerp.NextPattern = CameraPattern.CamPattern.Follow;
+        lerp.TransitionDuration = 0.5f;
+        Traverser(80f, 70f);
+        Assert.True(m_cam.OnTransition);
+        EngineHost.RunFrames(40);
+        Assert.False(m_cam.OnTransition);
+        Assert.IsType<CameraFollowPlayer>(m_cam.CurrentState);
+
+        SwapPointCam swap = Zone<SwapPointCam>(60f, 80f);
+        swap.NextPattern = CameraPattern.CamPattern.OnRail;
+        swap.NewRail = railB;
+        Traverser(60f, 80f);
+        Assert.IsType<RailMover>(m_cam.CurrentState);
+        Assert.Same(railB, m_cam.RailSelected);
+
+        // Entering puts the camera on the transition rail; past its end (at x 100) it follows again
+        RailTransition transition = Zone<RailTransition>(70f, 80f);
+        transition.TransitionRail = railC;
+        Placer(70f, 80f);
+        Assert.Same(railC, m_cam.RailSelected);
+        Assert.IsType<RailMover>(m_cam.CurrentState);
+        Placer(100f, 100f);
+        Assert.IsType<CameraFollowPlayer>(m_cam.CurrentState);
+
+        Zone<TriggerShakeCam>(80f, 80f).StrengthChoc = 1f;
+        Traverser(80f, 80f, 1);
+        Assert.True(m_cam.Shaken);
+        EngineHost.RunFrames(310);
+        Traverser(80f, 80f);
+        Assert.False(m_cam.Shaken);
+
+        EventGrandPont pont = Zone<EventGrandPont>(60f, 90f);
+        pont.StrengthChoc = 1f;
+        pont.Prefab = new GameObject("Effondrement");
+        Traverser(60f, 90f, 25);
+        Assert.False(m_cam.Shaken);
+        EngineHost.RunFrames(40);
+        Assert.True(m_cam.Shaken);
+        Assert.NotNull(GameObject.Find("Effondrement(Clone)"));
+        Assert.True(pont == null);
+    }
+
+    [Fact]
+    public void C2_RailsHandTheCameraOnAtTheirEndsAndBackToFollow()
+    {
+        Rail rail1 = Rail<Rail>("Rail1", new Vector3(90f, 5f, 95f), new Vector3(100f, 5f, 90f), new Vector3(110f, 5f, 95f));
+        Rail rail2 = Rail<Rail>("Rail2", new Vector3(110f, 5f, 95f), new Vector3(130f, 5f, 95f));
+        rail1.NextRail = rail2;
+        rail2.PreviousRail = rail1;
+        rail1.gameObject.AddComponent<BeginRail>();
+        rail2.gameObject.AddComponent<EndRail>();
+        Rail rail3 = Rail<Rail>("Rail3", new Vector3(90f, 5f, 110f), new Vector3(110f, 5f, 110f));
+        rail3.gameObject.AddComponent<PointRail>();
+
+        m_cam.CamState = CameraPattern.CamPattern.OnRail;
+        m_cam.RailSelected = rail1;
+        Placer(105f, 95f);
+        Proche(new Vector3(106f, 5f, 93f), m_cam.NextPosCam);
+        Assert.False(rail1.IsOnBegin || rail1.IsOnEnd);
+        Placer(110f, 95f);
+        Assert.Same(rail1, m_cam.RailSelected);
+        Placer(120f, 100f);
+        Assert.Same(rail2, m_cam.RailSelected);
+        Proche(new Vector3(120f, 5f, 95f), m_cam.NextPosCam);
+        Placer(105f, 100f);
+        Assert.Same(rail1, m_cam.RailSelected);
+        Placer(80f, 100f);
+        Assert.Null(m_cam.RailSelected);
+        Assert.IsType<CameraFollowPlayer>(m_cam.CurrentState);
+
+        m_cam.CamState = CameraPattern.CamPattern.OnRail;
+        m_cam.RailSelected = rail2;
+        Placer(140f, 100f);
+        Assert.Null(m_cam.RailSelected);
+        Assert.IsType<CameraFollowPlayer>(m_cam.CurrentState);
+
+        m_cam.CamState = CameraPattern.CamPattern.OnRail;
+        m_cam.RailSelected = rail3;
+        Placer(80f, 100f);
+        Assert.Equal(CameraPattern.CamPattern.Follow, m_cam.CamState);
+    }
 }
