@@ -26,6 +26,12 @@ public class CameraHudTests : IDisposable
         Assert.True(Vector3.Distance(attendu, vu) < ecart, "attendu " + attendu + ", vu " + vu);
     }
 
+    static void Meme(Quaternion attendu, Quaternion vu)
+    {
+        Proche(attendu * Vector3.forward, vu * Vector3.forward, 0.002f);
+        Proche(attendu * Vector3.up, vu * Vector3.up, 0.002f);
+    }
+
     /// <summary>Puts the player at x z, its navigator with it, and runs frames.</summary>
     void Placer(float x, float z, int frames = 3)
     {
@@ -223,5 +229,141 @@ public class CameraHudTests : IDisposable
         m_cam.RailSelected = rail3;
         Placer(80f, 100f);
         Assert.Equal(CameraPattern.CamPattern.Follow, m_cam.CamState);
+    }
+
+    [Fact]
+    public void C3_TheCameraManagerFollowsThenRidesItsRail()
+    {
+        m_cam.enabled = false;
+        CameraManager manager = Camera.main.gameObject.AddComponent<CameraManager>();
+        manager.SetTarget(m_joueur.transform);
+        manager.RailSelected = Rail<RailNew>("RailNew", new Vector3(80f, 10f, 90f), new Vector3(120f, 10f, 90f));
+        EngineHost.RunFrames(1);
+        Assert.IsType<Following>(manager.CurrentCam);
+        Vector3 ecart = Camera.main.transform.position - m_joueur.transform.position;
+
+        Placer(120f, 120f, 240);
+        Proche(m_joueur.transform.position + ecart, Camera.main.transform.position, 0.1f);
+
+        Input.Press(KeyCode.PageUp);
+        EngineHost.RunFrames(1);
+        Input.Release(KeyCode.PageUp);
+        Assert.IsType<RailMoverNew>(manager.CurrentCam);
+        Assert.Same(m_joueur.transform, manager.GetTarget());
+        EngineHost.RunFrames(300);
+        Proche(new Vector3(120f, 10f, 90f), Camera.main.transform.position, 0.1f);
+    }
+
+    [Fact]
+    public void C4_TheDollyMovesAlongItsSegmentAndTurnsWithThePlayerControlsOff()
+    {
+        Transform camera = Camera.main.transform;
+        TrailerRail dolly = camera.gameObject.AddComponent<TrailerRail>();
+        dolly.point1 = Objet("Point1", new Vector3(90f, 10f, 80f)).transform;
+        dolly.point2 = Objet("Point2", new Vector3(110f, 10f, 80f)).transform;
+        EngineHost.RunFrames(1);
+        Assert.False(m_joueur.GetComponent<MovePlayerScript>().enabled);
+        Assert.False(m_cam.enabled);
+        Quaternion depart = camera.rotation;
+
+        Input.Press(KeyCode.D);
+        EngineHost.RunFrames(40);
+        Input.Release(KeyCode.D);
+        Input.Press(KeyCode.Q);
+        EngineHost.RunFrames(10);
+        Input.Release(KeyCode.Q);
+        Proche(new Vector3(93f, 10f, 80f), camera.position);
+
+        Input.Press(KeyCode.LeftArrow);
+        EngineHost.RunFrames(20);
+        Input.Release(KeyCode.LeftArrow);
+        Input.Press(KeyCode.DownArrow);
+        EngineHost.RunFrames(10);
+        Input.Release(KeyCode.DownArrow);
+        Quaternion attendu = depart * Quaternion.AngleAxis(-10f, Vector3.up) * Quaternion.AngleAxis(5f, Vector3.right);
+        Meme(attendu, camera.rotation);
+    }
+
+    [Fact]
+    public void C5_TheBarsFaceTheCameraAndShowHealth()
+    {
+        EngineHost.RunFrames(200);
+        GameObject barre = Objet("BarreVie", m_joueur.transform.position + Vector3.up * 3f, m_joueur.transform);
+        barre.AddComponent<AboveCharHealthBar>();
+        GameObject fond = Objet("FondVie", Vector3.zero);
+        fond.AddComponent<FontVieHostil>().m_pBarreVie = barre.transform;
+        GameObject nom = Objet("Nom", Vector3.zero);
+        nom.AddComponent<OrienterVersCam>();
+        m_joueur.GetComponent<CaracObjet>().ChangeLife(-25);
+        EngineHost.RunFrames(2);
+
+        Assert.Equal(new Vector3(7.5f, 2f, 0f), barre.transform.localScale);
+        Proche(-Camera.main.transform.forward, barre.transform.forward, 0.001f);
+        Meme(barre.transform.rotation, fond.transform.rotation);
+        Proche(barre.transform.position - barre.transform.forward * 0.1f, fond.transform.position, 0.001f);
+        Meme(Camera.main.transform.rotation, nom.transform.rotation);
+    }
+
+    [Fact]
+    public void H1_TheHudShowsTheLocalPlayersValues()
+    {
+        CaracObjet carac = m_joueur.GetComponent<CaracObjet>();
+        Transform hud = GameObject.Find("HUD").transform;
+        // The screen bar of the HUD and the floating bars and the compass the player carries
+        GameObject fixe = Objet("FixedPlayerHealthBar", Vector3.zero, hud);
+        fixe.AddComponent<Image>();
+        fixe.AddComponent<FixedPlayerHealthBar>().Target = m_joueur.transform;
+        Text texteFixe = Objet("Player Health Text", Vector3.zero, fixe.transform).AddComponent<Text>();
+        GameObject toile = Objet("Canvas", Vector3.zero, m_joueur.transform);
+        GameObject flottante = Objet("AbovePlayerHealthBar", Vector3.zero, toile.transform);
+        flottante.AddComponent<RectTransform>();
+        Image remplie = flottante.AddComponent<Image>();
+        flottante.AddComponent<AbovePlayerHealthBar>();
+        Objet("Player Health Text", Vector3.zero, flottante.transform).AddComponent<Text>();
+        GameObject fond = Objet("Fond", Vector3.zero, toile.transform);
+        SetActiveBar actif = toile.AddComponent<SetActiveBar>();
+        actif.Bar1 = flottante;
+        actif.Bar2 = fond;
+        m_joueur.AddComponent<FPSDisplay>();
+        GameObject autre = Objet("Player9", new Vector3(150f, 0f, 100f));
+        autre.tag = "Player";
+        Compass boussole = Objet("Compass", Vector3.zero).AddComponent<Compass>();
+        boussole.Player = m_joueur.transform;
+        boussole.setTarget(autre.transform);
+
+        SpellPlayer sorts = m_joueur.GetComponent<SpellPlayer>();
+        m_joueur.GetComponent<SpellContainer>().spells[1].Icon = new Sprite();
+        EngineHost.RunFrames(60);
+        Assert.False(flottante.activeSelf);
+        carac.ChangeLife(-80);
+        carac.Gold = 42;
+        EngineHost.RunFrames(60);
+        sorts.m_fCooldown[1] = 1f;
+        EngineHost.RunFrames(1);
+
+        hudvie vie = UnityEngine.Object.FindObjectOfType<hudvie>();
+        Assert.Equal("20 / 100", vie.m_pTexteVie.text);
+        Assert.Equal(0.2f, vie.m_pImageVie.fillAmount, 3);
+        Assert.Equal(new Color(1f, 0.1f, 0.1f), vie.m_pImageVie.color);
+        hudIconeSpell icone = Array.Find(UnityEngine.Object.FindObjectsOfType<hudIconeSpell>(), i => i.m_iNumeroSort == 1);
+        Assert.NotNull(icone.m_IconSpell.sprite);
+        Assert.Same(m_joueur.GetComponent<SpellContainer>().spells[1].Icon, icone.m_IconSpell.sprite);
+        Assert.Equal(1f, icone.m_fRechargeMax * icone.m_pRechagreImage.fillAmount, 1);
+        Assert.Equal("42 G", GameObject.Find("GoldText").GetComponent<Text>().text);
+        Assert.Matches(@"^\d\d : \d\d$", GameObject.Find("Horloge").GetComponent<Text>().text);
+        Assert.Equal(0.5f, GameObject.Find("AlerteVieBasse").GetComponent<Image>().color.a, 2);
+        Assert.Equal("20 / 100", texteFixe.text);
+        Assert.Equal(0.2f, fixe.GetComponent<Image>().fillAmount, 3);
+        Assert.True(flottante.activeSelf && fond.activeSelf);
+        Assert.Equal(0.2f, remplie.fillAmount, 3);
+        Proche(m_joueur.transform.position + Vector3.up * 10f, flottante.transform.position);
+        Assert.Contains(GUI.ShownLines, l => l.StartsWith("[Label] 16.7 ms (60 fps)"));
+        Proche(m_joueur.transform.position, boussole.transform.position);
+        Proche(Vector3.right, boussole.transform.forward);
+
+        carac.SetMaxHealth();
+        EngineHost.RunFrames(150);
+        Assert.False(flottante.activeSelf || fond.activeSelf);
+        Assert.Equal(0f, GameObject.Find("AlerteVieBasse").GetComponent<Image>().color.a);
     }
 }
