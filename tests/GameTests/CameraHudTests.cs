@@ -332,6 +332,7 @@ public class CameraHudTests : IDisposable
         boussole.setTarget(autre.transform);
 
         SpellPlayer sorts = m_joueur.GetComponent<SpellPlayer>();
+        string heure = DateTime.Now.ToString("HH : mm");
         m_joueur.GetComponent<SpellContainer>().spells[1].Icon = new Sprite();
         EngineHost.RunFrames(60);
         Assert.False(flottante.activeSelf);
@@ -350,7 +351,7 @@ public class CameraHudTests : IDisposable
         Assert.Same(m_joueur.GetComponent<SpellContainer>().spells[1].Icon, icone.m_IconSpell.sprite);
         Assert.Equal(1f, icone.m_fRechargeMax * icone.m_pRechagreImage.fillAmount, 1);
         Assert.Equal("42 G", GameObject.Find("GoldText").GetComponent<Text>().text);
-        Assert.Matches(@"^\d\d : \d\d$", GameObject.Find("Horloge").GetComponent<Text>().text);
+        Assert.Contains(GameObject.Find("Horloge").GetComponent<Text>().text, new[] { heure, DateTime.Now.ToString("HH : mm") });
         Assert.Equal(0.5f, GameObject.Find("AlerteVieBasse").GetComponent<Image>().color.a, 2);
         Assert.Equal("20 / 100", texteFixe.text);
         Assert.Equal(0.2f, fixe.GetComponent<Image>().fillAmount, 3);
