@@ -125,6 +125,7 @@ public static class Launcher
         pEnnemi.AddComponent<SpellContainer>();
         pEnnemi.AddComponent<Ragdoll>();
         pEnnemi.AddComponent<Animator>();
+        pEnnemi.AddComponent<MeshRenderer>();
         SphereCollider pCollider = pEnnemi.AddComponent<SphereCollider>();
         pCollider.center = new Vector3(0f, 0.5f, 0f);
         Objet("polySurface7", Objet("fin", pEnnemi.transform).transform).AddComponent<MeshRenderer>();
@@ -178,7 +179,47 @@ public static class Launcher
         pJoueur.AddComponent<SphereCollider>().center = new Vector3(0f, 0.5f, 0f);
         pJoueur.AddComponent<LineRenderer>();
         Objet("totor", Objet("attack", pJoueur.transform).transform).AddComponent<MeshRenderer>();
+        JoueurAnimeEtSorts(pJoueur, pSorts);
         return pJoueur;
+    }
+
+    /// <summary>
+    /// What the player's animator controller, voice and spells hold in the engine's assets: the
+    /// idle, run and the three attack clips of the combo (each one chains to the next while the
+    /// attack goes on, after a short blend past its end), the voice in its delayed random mode, the
+    /// circle WhereSpell draws at the aimed point, and the melee hitbox's life and reach.
+    /// </summary>
+    static void JoueurAnimeEtSorts(GameObject pJoueur, SpellDatabase pSorts)
+    {
+        Animator pAnim = pJoueur.GetComponent<Animator>();
+        pAnim.AddState("Idle", 1f);
+        pAnim.AddState("Run", 1f);
+        string[] szCombo = { "Take 001 0", "Take 001 1", "Take 001 3" };
+        foreach (string szClip in szCombo)
+        {
+            pAnim.AddState(szClip, 0.6f);
+            pAnim.AddTransition(szClip, "Idle", "!IsAttacking");
+        }
+        pAnim.AddTransition("Idle", "Run", "IsMoving");
+        pAnim.AddTransition("Run", "Idle", "!IsMoving");
+        pAnim.AddTransition("Idle", szCombo[0], "IsAttacking", "Combo==0");
+        pAnim.AddTransition("Run", szCombo[0], "IsAttacking", "Combo==0");
+        for (int i = 0; i < szCombo.Length; i++)
+            pAnim.AddTransition(szCombo[i], szCombo[(i + 1) % szCombo.Length], "IsAttacking", "exit>=1.1");
+
+        PlayerSourceBehavior pVoix = pJoueur.GetComponent<PlayerSourceBehavior>();
+        pVoix.PlayingBehaviour = PlayerSourceBehavior.PlayBehave.EventDelay;
+        pVoix.ChoosingTrackBehavior = PlayerSourceBehavior.ChoosingTrackBehave.Random;
+
+        GameObject pZone = Objet("ZoneSort", pJoueur.transform);
+        pZone.AddComponent<LineRenderer>();
+        pZone.AddComponent<WhereSpell>();
+
+        GameObject pCaC = pSorts["MinoCaC"].Prefab;
+        pCaC.GetComponent<CaC>().Duration = 0.3f;
+        pCaC.GetComponent<SphereCollider>().radius = 3f;
+        // Le sang que CaracObjet.saigner laisse sur l'ennemi touché
+        m_pEnnemis["Enemy Distance"].Prefab.GetComponent<CaracObjet>().m_Sang = Objet("Sang", m_pPrefabs);
     }
 
     static void Menu()

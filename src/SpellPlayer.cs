@@ -143,6 +143,9 @@ public class SpellPlayer : NetworkBehaviour
                             }
                         }
 
+                        // In range while the aimed point needs no clamp
+                        isInRange[i] = spelllaunched[i] && ClampPostion(hit.point, transform.position, container.spells[i].minRange, container.spells[i].m_fRange) == hit.point;
+
                         if (Input.GetKeyUp(SpellInput[i]) == true)
                         {
                             if (m_fCooldown[i] <= 0.0f)
