@@ -186,7 +186,8 @@ public static class Launcher
     /// <summary>
     /// What the player's animator controller, voice and spells hold in the engine's assets: the
     /// idle, run and the three attack clips of the combo (each one chains to the next while the
-    /// attack goes on, after a short blend past its end), the voice in its delayed random mode, the
+    /// attack goes on, after a blend of one frame past its end, the frame where MovePlayerScript
+    /// sees the clip end), the voice in its delayed random mode, the
     /// circle WhereSpell draws at the aimed point, and the melee hitbox's life and reach.
     /// </summary>
     static void JoueurAnimeEtSorts(GameObject pJoueur, SpellDatabase pSorts)
@@ -197,7 +198,7 @@ public static class Launcher
         string[] szCombo = { "Take 001 0", "Take 001 1", "Take 001 3" };
         foreach (string szClip in szCombo)
         {
-            pAnim.AddState(szClip, 0.6f);
+            pAnim.AddState(szClip, 0.59f);
             pAnim.AddTransition(szClip, "Idle", "!IsAttacking");
         }
         pAnim.AddTransition("Idle", "Run", "IsMoving");
@@ -205,7 +206,7 @@ public static class Launcher
         pAnim.AddTransition("Idle", szCombo[0], "IsAttacking", "Combo==0");
         pAnim.AddTransition("Run", szCombo[0], "IsAttacking", "Combo==0");
         for (int i = 0; i < szCombo.Length; i++)
-            pAnim.AddTransition(szCombo[i], szCombo[(i + 1) % szCombo.Length], "IsAttacking", "exit>=1.1");
+            pAnim.AddTransition(szCombo[i], szCombo[(i + 1) % szCombo.Length], "IsAttacking", "exit>=1.03");
 
         PlayerSourceBehavior pVoix = pJoueur.GetComponent<PlayerSourceBehavior>();
         pVoix.PlayingBehaviour = PlayerSourceBehavior.PlayBehave.EventDelay;
@@ -219,7 +220,8 @@ public static class Launcher
         pCaC.GetComponent<CaC>().Duration = 0.3f;
         pCaC.GetComponent<SphereCollider>().radius = 3f;
         // Le sang que CaracObjet.saigner laisse sur l'ennemi touché
-        m_pEnnemis["Enemy Distance"].Prefab.GetComponent<CaracObjet>().m_Sang = Objet("Sang", m_pPrefabs);
+        GameObject pSang = m_pEnnemis["Enemy Distance"].Prefab.GetComponent<CaracObjet>().m_Sang = Objet("Sang", m_pPrefabs);
+        pSang.AddComponent<UnityEngine.Networking.NetworkIdentity>();
     }
 
     static void Menu()

@@ -204,6 +204,7 @@ public abstract class SpellsScript : NetworkBehaviour, ISPell
 
     public void Init(GameObject Shooter, GameObject Target,SpellObject Prefab)
     {
+        Index = Prefab.Index;
         m_pTireur = Shooter;
         m_fRange = Prefab.m_fRange;
         m_fMinimalRange = Prefab.minRange;

@@ -1,0 +1,278 @@
+// The player in the launcher's level (P2-P6) and the life of a database spell (S1): clicks and keys
+// through the stand-in's input, as a player gives them through the console host.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class PlayerTests : IDisposable
+{
+    readonly Jeu m_jeu = new Jeu();
+
+    public void Dispose() { m_jeu.Dispose(); }
+
+    static void Viser(Vector3 monde) { Input.mousePosition = Camera.main.WorldToScreenPoint(monde); }
+
+    static void Clic(KeyCode bouton, Vector3 monde)
+    {
+        Viser(monde);
+        Input.Press(bouton);
+        EngineHost.RunFrames(1);
+        Input.Release(bouton);
+        EngineHost.RunFrames(1);
+    }
+
+    static GameObject Ennemi(Vector3 position)
+    {
+        EntitySpawn.CmdInstanciateEntity("Enemy Distance", position, Quaternion.identity, null);
+        EngineHost.RunFrames(2);
+        return UnityEngine.Object.FindObjectsOfType<IA1>().Last().gameObject;
+    }
+
+    static float Distance(GameObject go, Vector3 point) { return Vector3.Distance(go.transform.position, point); }
+
+    static int Nombre(string nom) { return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == nom); }
+
+    static int Vital(GameObject go, RPGStatType type) { return go.GetComponent<RPGStatCollection>().GetStat<RPGVital>(type).StatCurrentValue; }
+
+    static int Stat(GameObject go, RPGStatType type) { return go.GetComponent<RPGStatCollection>().GetStat(type).StatValue; }
+
+    [Fact]
+    public void P2_AClickOnTheGroundWalksThereWithItsMarkerInBothSchemes()
+    {
+        m_jeu.JouerSeul();
+        GameObject joueur = Player_Network_Setup.PlayerLocal;
+
+        Clic(KeyCode.Mouse1, new Vector3(100f, 0f, 103f));
+        Assert.Equal(1, Nombre("FeedBack(Clone)"));
+        EngineHost.RunFrames(30);
+        Assert.Equal(0, Nombre("FeedBack(Clone)"));
+        EngineHost.RunFrames(200);
+        Assert.True(Distance(joueur, new Vector3(100f, 0f, 103f)) < 1f);
+
+        MovePlayerScript.OneButton = MovePlayerScript.ButtonInversed = true;
+        Clic(KeyCode.Mouse0, new Vector3(97f, 0f, 103f));
+        Assert.Equal(1, Nombre("FeedBack(Clone)"));
+        EngineHost.RunFrames(240);
+        Assert.True(Distance(joueur, new Vector3(97f, 0f, 103f)) < 1f);
+    }
+
+    [Fact]
+    public void P2_TheOlderControlScriptWalksThePlayerToo()
+    {
+        GameObject modele = UnityEngine.Object.FindObjectOfType<NetworkManagerCustom>().playerPrefab;
+        UnityEngine.Object.DestroyImmediate(modele.GetComponent<MovePlayerScript>());
+        modele.AddComponent<MovePlayerScriptold>();
+        m_jeu.JouerSeul();
+        GameObject joueur = Player_Network_Setup.PlayerLocal;
+        // SpellPlayer reads MovePlayerScript, which this player does not have
+        joueur.GetComponent<SpellPlayer>().enabled = false;
+
+        // It walks toward the point and stops 5 units short, where it would start a combo
+        Clic(KeyCode.Mouse1, new Vector3(100f, 0f, 109f));
+        EngineHost.RunFrames(300);
+        Assert.Equal(5f, Distance(joueur, new Vector3(100f, 0f, 109f)), 0);
+    }
+
+    [Fact]
+    public void P3_AClickOnAnEnemyWalksToItAndEachComboStepHurtsIt()
+    {
+        m_jeu.JouerSeul();
+        GameObject joueur = Player_Network_Setup.PlayerLocal;
+        GameObject ennemi = Ennemi(new Vector3(100f, 0f, 106f));
+        int iVie = ennemi.GetComponent<CaracObjet>().m_fVie;
+        Animator anim = joueur.GetComponent<Animator>();
+
+        Clic(KeyCode.Mouse0, ennemi.transform.position + Vector3.up * 0.5f);
+        var etapes = new List<string>();
+        for (int i = 0; i < 400 && !(etapes.Count == 3 && anim.CurrentStateName == "Idle"); i++)
+        {
+            // One click in each attack clip chains the next step, none after the third
+            string szEtat = anim.CurrentStateName;
+            bool bNouvelle = szEtat.StartsWith("Take") && !etapes.Contains(szEtat);
+            if (bNouvelle)
+                etapes.Add(szEtat);
+            Viser(ennemi.transform.position + Vector3.up * 0.5f);
+            if (bNouvelle && etapes.Count < 3) Input.Press(KeyCode.Mouse0); else Input.Release(KeyCode.Mouse0);
+            EngineHost.RunFrames(1);
+        }
+
+        Assert.Equal(new[] { "Take 001 0", "Take 001 1", "Take 001 3" }, etapes);
+        Assert.True(Distance(joueur, ennemi.transform.position) < 4.5f);
+        Assert.Equal(iVie - 30, ennemi.GetComponent<CaracObjet>().m_fVie);
+        Assert.Equal(3, Nombre("Sang(Clone)"));
+        Assert.Equal(0, Nombre("MinoCaC(Clone)"));
+    }
+
+    [Fact]
+    public void P4_OnlyWhatIsUnderTheCursorIsOutlined()
+    {
+        m_jeu.JouerSeul();
+        GameObject a = Ennemi(new Vector3(97f, 0f, 106f));
+        GameObject b = Ennemi(new Vector3(103f, 0f, 106f));
+        GameObject caisse = new GameObject("Caisse");
+        caisse.layer = LayerMask.NameToLayer("Destructible");
+        caisse.transform.position = new Vector3(100f, 0.5f, 103f);
+        caisse.AddComponent<BoxCollider>();
+        caisse.AddComponent<MeshRenderer>();
+        Func<GameObject, string> contour = go => (go.GetComponent<Renderer>() ?? go.transform.Find("fin/polySurface7").GetComponent<Renderer>()).material.shader.name;
+
+        foreach (GameObject survol in new[] { a, b, caisse, null })
+        {
+            Viser(survol == null ? new Vector3(100f, 0f, 98f) : survol.transform.position + Vector3.up * 0.5f);
+            EngineHost.RunFrames(1);
+            foreach (GameObject go in new[] { a, b, caisse })
+                Assert.Equal(go == survol ? "Custom/Outlined" : "Standard", contour(go == caisse ? go : go.transform.Find("fin/polySurface7").gameObject));
+            Assert.Equal(survol == null ? 0 : 1, GameObject.FindGameObjectsWithTag("Outlined").Length);
+        }
+    }
+
+    [Fact]
+    public void P5_AKeyAimsAndCastsItsSpellWithinRangeThenWaitsItsCooldown()
+    {
+        m_jeu.JouerSeul();
+        GameObject joueur = Player_Network_Setup.PlayerLocal;
+        SpellPlayer sorts = joueur.GetComponent<SpellPlayer>();
+        LineRenderer cercle = joueur.transform.Find("ZoneSort").GetComponent<LineRenderer>();
+
+        Viser(new Vector3(100f, 0f, 106f));
+        Input.Press(KeyCode.Alpha1);
+        EngineHost.RunFrames(2);
+        Assert.True(sorts.isInRange[0]);
+        Assert.True(cercle.enabled);
+        Vector3 centre = Enumerable.Range(0, cercle.positionCount).Aggregate(Vector3.zero, (s, i) => s + cercle.GetPosition(i)) / cercle.positionCount;
+        Assert.True(Vector3.Distance(centre, sorts.hit.point) < 0.2f);
+
+        Viser(new Vector3(100f, 0f, 130f));
+        EngineHost.RunFrames(1);
+        Assert.False(sorts.isInRange[0]);
+        Input.Release(KeyCode.Alpha1);
+        EngineHost.RunFrames(1);
+        GameObject fleche = UnityEngine.Object.FindObjectOfType<fleche>().gameObject;
+        Assert.Equal(15f, Vector3.Distance(fleche.transform.position, joueur.transform.position), 1);
+        Assert.Equal(2f, sorts.m_fCooldown[0], 1);
+
+        Input.Press(KeyCode.Alpha1);
+        EngineHost.RunFrames(1);
+        Input.Release(KeyCode.Alpha1);
+        EngineHost.RunFrames(1);
+        Assert.Equal(1, Nombre("fleche(Clone)"));
+    }
+
+    [Fact]
+    public void P6_TheVoicePlaysTheGroupAskedForOnceItsCooldownAllows()
+    {
+        m_jeu.JouerSeul();
+        GameObject joueur = Player_Network_Setup.PlayerLocal;
+        AudioSource source = joueur.GetComponent<AudioSource>();
+        PlayerSourceBehavior voix = joueur.GetComponent<PlayerSourceBehavior>();
+        Func<string> joue = () => source.isPlaying ? source.clip.name : "";
+
+        // A long walk: the walk voice, then no idle voice comes in between
+        Clic(KeyCode.Mouse1, new Vector3(100f, 0f, 110f));
+        Assert.Contains(joue(), new[] { "voix9", "voix10" });
+
+        joueur.GetComponent<RPGStatCollection>().GetStat<RPGVital>(RPGStatType.Health).StatCurrentValue = 20;
+        EngineHost.RunFrames(2);
+        Assert.Contains(joue(), new[] { "voix15", "voix16" });
+        voix.AllowPlay = true;
+        voix.ChoosingRandom = PlayerSourceBehavior.TypeOfRandom.Hurt;
+        EngineHost.RunFrames(90);
+        Assert.Equal("", joue());
+
+        EngineHost.RunFrames(200);
+        Assert.Equal("", joue());
+        voix.AllowPlay = true;
+        voix.ChoosingRandom = PlayerSourceBehavior.TypeOfRandom.Hurt;
+        EngineHost.RunFrames(3);
+        Assert.Contains(joue(), new[] { "voix0", "voix1" });
+    }
+
+    [Fact]
+    public void P6_SoundSourcesPlayByTheirModeAndATriggerSoundsOnThePlayer()
+    {
+        m_jeu.JouerSeul();
+        GameObject joueur = Player_Network_Setup.PlayerLocal;
+        AudioClip[] clips = { AudioClip.Create("a", 4410, 1, 44100, false), AudioClip.Create("b", 4410, 1, 44100, false) };
+        foreach (AudioSourceBehaviour.PlayBehave jeu in Enum.GetValues(typeof(AudioSourceBehaviour.PlayBehave)))
+            foreach (AudioSourceBehaviour.ChoosingTrackBehave choix in Enum.GetValues(typeof(AudioSourceBehaviour.ChoosingTrackBehave)))
+            {
+                GameObject go = new GameObject("Son");
+                go.AddComponent<AudioSource>().playOnAwake = false;
+                AudioSourceBehaviour son = go.AddComponent<AudioSourceBehaviour>();
+                son.PlayingBehaviour = jeu;
+                son.ChoosingTrackBehavior = choix;
+                son.Clips = clips;
+                EngineHost.RunFrames(3);
+                Assert.Equal(jeu == AudioSourceBehaviour.PlayBehave.Repeating, go.GetComponent<AudioSource>().isPlaying);
+                son.AllowPlay = true;
+                EngineHost.RunFrames(3);
+                Assert.True(go.GetComponent<AudioSource>().isPlaying);
+            }
+
+        GameObject declencheur = new GameObject("TriggerSound");
+        declencheur.transform.position = joueur.transform.position;
+        declencheur.AddComponent<SphereCollider>().isTrigger = true;
+        declencheur.AddComponent<TriggerSound>().SoundPlayed = AudioClip.Create("porte", 44100, 1, 44100, false);
+        EngineHost.RunFrames(3);
+        Assert.Equal("porte", joueur.GetComponent<AudioSource>().clip.name);
+        Assert.True(joueur.GetComponent<AudioSource>().isPlaying);
+    }
+
+    static RPGStatAlteration Alteration(RPGStatType cible, int valeur, float duree)
+    {
+        return new RPGStatAlteration { target = cible, Duration = duree, alterationvalue = new RPGStatModifiable(valeur) };
+    }
+
+    [Fact]
+    public void S1_ASpellTakesItsCastersStatsAndManaBuffsItHurtsWhatItEntersAndEnds()
+    {
+        m_jeu.JouerSeul();
+        GameObject joueur = Player_Network_Setup.PlayerLocal;
+        GameObject ennemi = Ennemi(new Vector3(100f, 0f, 103f));
+        RPGStatSpell stats = CreateSpellDatabase.GetSpell("MinoCaC").spellStat;
+        // Power 10 + a tenth of the caster's AttSpeed (100); fire against a half fire resistance
+        stats.serialattribute = new[] { new RPGStatSpell.SerializedAttrib { targetlinker = RPGStatType.AttSpeed, coeflinker = 0.1f } };
+        stats.Bonus = new[] { Alteration(RPGStatType.MoveSpeed, 50, 5f) };
+        stats.Alterations = new[] { Alteration(RPGStatType.MoveSpeed, -40, 0.3f) };
+        stats.Dots = new[] { new RPGStatDot { Duration = 0.3f, DamagePerSecond = 60 } };
+        joueur.GetComponent<RPGStatCollection>().GetStat<RPGStatModifiable>(RPGStatType.Fire).StatBaseValue = 10;
+        ennemi.GetComponent<RPGStatCollection>().GetStat<RPGStatModifiable>(RPGStatType.Fire).StatBaseValue = 50;
+        int iVie = Vital(ennemi, RPGStatType.Health), iVitesse = Stat(ennemi, RPGStatType.MoveSpeed);
+
+        SpellSpawn.InstanciateSpell("MinoCaC", joueur, null, joueur.transform.position, Quaternion.identity, true);
+        CaC coup = UnityEngine.Object.FindObjectOfType<CaC>();
+        coup.Duration = 1f;
+        EngineHost.RunFrames(3);
+        Assert.Equal(20, stats.power.StatValue);
+        Assert.Equal(90, Vital(joueur, RPGStatType.Mana));
+        Assert.True(Stat(joueur, RPGStatType.MoveSpeed) > 100);
+        Assert.InRange(Vital(ennemi, RPGStatType.Health), iVie - 11, iVie - 10);
+        Assert.Equal(iVitesse - 20, Stat(ennemi, RPGStatType.MoveSpeed));
+
+        // While it stays the dot and the slow go on past their 0.3 s, then both stop
+        EngineHost.RunFrames(50);
+        Assert.Equal(iVitesse - 20, Stat(ennemi, RPGStatType.MoveSpeed));
+        Assert.True(Vital(ennemi, RPGStatType.Health) < iVie - 10 - 20);
+        EngineHost.RunFrames(30);
+        Assert.True(coup == null);
+        EngineHost.RunFrames(30);
+        Assert.Equal(iVitesse, Stat(ennemi, RPGStatType.MoveSpeed));
+
+        // Fusion: the dominant spell's entry takes the sum of powers, stacked alterations, added bonuses
+        SpellSpawn.InstanciateSpell("MinoCaC", joueur, null, Vector3.zero, Quaternion.identity, false);
+        SpellSpawn.InstanciateSpell("Spell_Heal", joueur, null, Vector3.zero, Quaternion.identity, false);
+        SpellsScript soin = UnityEngine.Object.FindObjectOfType<Spell_Heal>();
+        SpellObject soinBase = CreateSpellDatabase.GetSpell("Spell_Heal");
+        soinBase.spellStat.Alterations = new[] { Alteration(RPGStatType.MoveSpeed, -10, 1f) };
+        soin.Dominance = 2f;
+        SpellObject fusion = UnityEngine.Object.FindObjectOfType<CaC>().Fusion(soin);
+        Assert.Same(soinBase, fusion);
+        Assert.Equal(30, fusion.spellStat.power.StatValue);
+        Assert.Equal(-50, fusion.spellStat.Alterations.Single().alterationvalue.StatValue);
+        Assert.Equal(1.3f, fusion.spellStat.Alterations.Single().Duration, 3);
+        Assert.Equal(RPGStatType.MoveSpeed, fusion.spellStat.Bonus.Single().target);
+    }
+}
