@@ -82,7 +82,8 @@ public static class Launcher
 
         EngineHost.RegisterScene(1, "Menu", Menu);
         EngineHost.RegisterScene(2, "Niveau", Niveau);
-        EngineHost.RegisterScene(3, "GeneriqueFin", null);
+        // Le générique : son canvas, que NetworkManagerCustom rallume dans toute scène de jeu
+        EngineHost.RegisterScene(3, "GeneriqueFin", () => Scene(() => Objet("Canvas", null).AddComponent<Canvas>()));
         UnityEngine.SceneManagement.SceneManager.LoadScene(1);
     }
 
