@@ -71,6 +71,7 @@ public static class Launcher
         EngineHost.RegisterResource("InputManager", ScriptableObject.CreateInstance<InputManager>());
 
         m_pJoueur = Joueur(pSorts);
+        DetailsSorts(pSorts, m_pJoueur);
         // Le navigateur et le cercle 2D que EnemyManager1 donne à chaque personnage
         m_pNavigateur = Objet("Navigator", m_pPrefabs);
         m_pNavigateur.AddComponent<NavMeshAgent>();
@@ -114,6 +115,58 @@ public static class Launcher
         build();
         foreach (GameObject go in m_pRacines)
             go.SetActive(true);
+    }
+
+    /// <summary>
+    /// What each spell prefab of the base reads besides its class: its times, the effect prefabs it
+    /// spawns, and on the player the hands, the spell lists of SpellEnemy and a body that jumps.
+    /// Spells sit on the Ignore Raycast layer, so the rays at the ground go through them.
+    /// </summary>
+    static void DetailsSorts(SpellDatabase pSorts, GameObject pJoueur)
+    {
+        GameObject pEffet = Objet("Effet", m_pPrefabs);
+        for (int i = 0; i < pSorts.Count; i++)
+        {
+            pSorts[i].Prefab.layer = 2;
+            pSorts[i].Prefab.GetComponent<SphereCollider>().radius = 1f;
+        }
+        Func<string, GameObject> Sort = szNom => pSorts[szNom].Prefab;
+        Sort("MinoCaC").GetComponent<CaC>().Duration = 0.5f;
+        Sort("Spell1").GetComponent<Spell1>().Duration = 0.5f;
+        Sort("Spell2").GetComponent<Spell2>().Duration = 0.5f;
+        Sort("Spell3").GetComponent<Spell3>().Duration = 0.5f;
+        Sort("Spell4").GetComponent<Spell4>().Duration = 1f;
+        Sort("Spell_Heal").GetComponent<Spell_Heal>().Duration = 1f;
+        Sort("SpellCrane").GetComponent<SpellCrane>().m_pPrefabEffet = pEffet;
+        SpellTourbilol pTourbilol = Sort("SpellTourbilol").GetComponent<SpellTourbilol>();
+        pTourbilol.Duration = 1f;
+        pTourbilol.spell_effect = pEffet;
+        // Le caillou de la volée suit le sort dont il lit la durée et la cible
+        SpellVoleeCailloux pVolee = Sort("SpellVoleeCailloux").GetComponent<SpellVoleeCailloux>();
+        pVolee.Duration = 0.1f;
+        pVolee.DealsDamagesOn = "Enemy";
+        pVolee.CaillouPrefab = Objet("Caillou", pVolee.transform);
+        pVolee.CaillouPrefab.AddComponent<CaillouScript>().Spell = pVolee;
+        pVolee.CaillouPrefab.AddComponent<SphereCollider>().isTrigger = true;
+        Sort("impactoeil1").GetComponent<impactoeil1>().m_fSmoot = 1f;
+        Sort("motard").GetComponent<Rigidbody>().useGravity = true;
+        Sort("impactondechocQuad").AddComponent<MeshRenderer>();
+        GameObject pCailloux = Objet("Cailloux", m_pPrefabs);
+        pCailloux.AddComponent<impactondechocCaillou>();
+        Sort("ondechoc").GetComponent<ondechoc>().m_pModelCailloux = pCailloux;
+        spellCanalSpawner pCanal = Sort("spellCanalSpawner").GetComponent<spellCanalSpawner>();
+        pCanal.m_ModelEffetSurPuit = pCanal.m_ModelEffetSurMain = pEffet;
+        Sort("spellMinijumpMino").GetComponent<spellMinijumpMino>().m_Cailloux = pEffet;
+        Sort("spellcharge").GetComponent<spellcharge>().m_impact = pEffet;
+        Sort("spellchargejump").GetComponent<spellchargejump>().m_poussiere = pEffet;
+        spellunderground pSousTerre = Sort("spellunderground").GetComponent<spellunderground>();
+        pSousTerre.m_TrouPrefab = pSousTerre.m_PoussierePrefab = pEffet;
+
+        pJoueur.GetComponent<CaracObjet>().m_pMain = new[] { pJoueur.transform.Find("attack") };
+        pJoueur.AddComponent<SpellEnemy>();
+        Rigidbody pCorps = pJoueur.GetComponent<Rigidbody>();
+        pCorps.isKinematic = false;
+        pCorps.useGravity = true;
     }
 
     static EntityDatabase Ennemis(SpellDatabase pSorts)

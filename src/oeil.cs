@@ -25,7 +25,7 @@ public class oeil : SpellsScript {
 	{ }
 	public override void SpellUpdate()
 	{
-		GameObject TestP = m_Carac.m_Target.gameObject;
+		GameObject TestP = m_Carac.m_Target ? m_Carac.m_Target.gameObject : null;
 		if( TestP != null)
 		{
 			
