@@ -120,7 +120,8 @@ public static class Launcher
     /// <summary>
     /// What each spell prefab of the base reads besides its class: its times, the effect prefabs it
     /// spawns, and on the player the hands, the spell lists of SpellEnemy and a body that jumps.
-    /// Spells sit on the Ignore Raycast layer, so the rays at the ground go through them.
+    /// Spells sit on the Ignore Raycast layer, so the rays at the ground go through them, and aim at
+    /// every side, since the caster's own layer is left out.
     /// </summary>
     static void DetailsSorts(SpellDatabase pSorts, GameObject pJoueur)
     {
@@ -128,6 +129,8 @@ public static class Launcher
         for (int i = 0; i < pSorts.Count; i++)
         {
             pSorts[i].Prefab.layer = 2;
+            // Le lanceur est toujours exclu : un sort de joueur touche les ennemis, un sort d'ennemi le joueur
+            pSorts[i].targetLayerMask = LayerMask.GetMask("player", "mechant", "Destructible");
             pSorts[i].Prefab.GetComponent<SphereCollider>().radius = 1f;
         }
         Func<string, GameObject> Sort = szNom => pSorts[szNom].Prefab;

@@ -253,14 +253,16 @@ namespace UnityEngine
             Vector3 pos = transform.position + v * dt;
             if (w.sqrMagnitude > 0f) transform.rotation = Quaternion.AngleAxis(w.magnitude * Mathf.Rad2Deg * dt, w.normalized) * transform.rotation;
             // Resting on the terrain: the lowest solid collider of the body (or its pivot) stays on the ground.
-            float bottom = 0f; bool any = false;
+            // A body whose colliders are all triggers or disabled goes through the ground.
+            float bottom = 0f; bool any = false, none = true;
             foreach (Collider col in GetComponentsInChildren<Collider>())
             {
+                none &= col is TerrainCollider;
                 if (!col.IsLive || col.isTrigger || col is TerrainCollider || col.attachedRigidbody != this) continue;
                 Vector3 lo, hi; col.Aabb(out lo, out hi);
                 bottom = any ? Mathf.Min(bottom, lo.y - transform.position.y) : lo.y - transform.position.y; any = true;
             }
-            if ((c & 4) == 0)
+            if ((c & 4) == 0 && (any || none))
                 foreach (TerrainCollider tc in EngineHost.Live<TerrainCollider>())
                 {
                     float h;

@@ -19,7 +19,7 @@ public class SpellTests : IDisposable
     public SpellTests()
     {
         // Another game on this machine may hold the solo port a moment.
-        for (int i = 0; i < 30 && Player_Network_Setup.PlayerLocal == null; i++)
+        for (int i = 0; i < 100 && Player_Network_Setup.PlayerLocal == null; i++)
         {
             m_jeu.JouerSeul();
             if (Player_Network_Setup.PlayerLocal == null) Thread.Sleep(300);
@@ -112,6 +112,138 @@ public class SpellTests : IDisposable
         Assert.Equal(C.m_fVieMax, C.m_fVie);
         Assert.Same(J.transform, s.transform.parent);
         Frames(1f);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void SpellCrane_WaitsWithEffectsOnTheHandsThenFliesFromAboveTheCaster()
+    {
+        SpellCrane s = Lancer<SpellCrane>("SpellCrane");
+        Frames(0.1f);
+        Assert.Equal(-1000f, s.transform.position.y);
+        Assert.Equal(2, J.transform.Find("attack").childCount);
+        Frames(1.5f);
+        Assert.Equal(J.transform.position.y + 3, s.transform.position.y, 2);
+        Assert.Equal(15f, s.GetComponent<Rigidbody>().velocity.z, 2);
+    }
+
+    [Fact]
+    public void SpellTourbilol_SpinsItsCasterWithItsEffectThenEnds()
+    {
+        SpellTourbilol s = Lancer<SpellTourbilol>("SpellTourbilol");
+        Frames(0.1f);
+        Assert.True(J.GetComponent<Animator>().GetBool("Toubilol"));
+        Assert.NotEqual(Quaternion.identity, J.transform.rotation);
+        Assert.Equal(2, J.transform.childCount);
+        Frames(1f);
+        Assert.True(s == null);
+        Assert.False(J.GetComponent<Animator>().GetBool("Toubilol"));
+        Assert.Equal(1, J.transform.childCount);
+    }
+
+    [Fact]
+    public void spelltourbilol_SpinsItsCasterWhileItChannels()
+    {
+        C.m_bCanalisation = true;
+        spelltourbilol s = Lancer<spelltourbilol>("spelltourbilol");
+        Frames(0.2f);
+        Assert.True(C.m_bTechniqueControl);
+        Assert.NotEqual(Quaternion.identity, J.transform.rotation);
+        C.m_bCanalisation = false;
+        Frames(0.1f);
+        Assert.True(s == null);
+        Assert.False(C.m_bTechniqueControl);
+    }
+
+    [Fact]
+    public void SpellVoleeCailloux_ItsRockGoesToTheCasterAndLastsTenTimesTheDuration()
+    {
+        SpellVoleeCailloux s = Lancer<SpellVoleeCailloux>("SpellVoleeCailloux");
+        Frames(0.1f);
+        CaillouScript c = s.GetComponentInChildren<CaillouScript>();
+        Pres(J.transform.position, c.transform.position);
+        Frames(1f);
+        Assert.True(c == null);
+        Assert.True(s != null);
+    }
+
+    [Fact]
+    public void Spellmissile_FiresFiveMissilesThenEnds()
+    {
+        Spellmissile s = Lancer<Spellmissile>("Spellmissile");
+        Frames(1.2f);
+        Assert.Equal(5, Nombre<impactmissile>());
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void impactmissile_FliesAtTenAndEndsAfterFiveSeconds()
+    {
+        impactmissile s = Lancer<impactmissile>("missile", null, Quaternion.identity);
+        Frames(0.1f);
+        Assert.Equal(10f, s.GetComponent<Rigidbody>().velocity.magnitude, 2);
+        Assert.True(s.transform.position.z > J.transform.position.z + 5.5f);
+        Frames(5f);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void cerclechoc_GrowsFromTheCastersFrontUntilItHurtsThenEnds()
+    {
+        int v = E.m_fVie;
+        cerclechoc s = Lancer<cerclechoc>("cerclechoc", J.transform.position);
+        Frames(0.1f);
+        Pres(J.transform.position + J.transform.forward, s.transform.position);
+        Assert.Equal(v, E.m_fVie);
+        Frames(0.4f);
+        Assert.Equal(7.5f, s.GetComponent<SphereCollider>().radius, 1);
+        Assert.True(E.m_fVie < v);
+        Frames(1.6f);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void fendoir_StandsBeforeItsCasterHalfASecond()
+    {
+        fendoir s = Lancer<fendoir>("fendoir");
+        Frames(0.1f);
+        Pres(J.transform.position + J.transform.forward + Vector3.up, s.transform.position);
+        Frames(0.4f);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void fleche_CastByTheEnemyHurtsThePlayerAndEnds()
+    {
+        IA1 e = E;
+        fleche[] avant = Object.FindObjectsOfType<fleche>();
+        SpellSpawn.InstanciateSpell("fleche", e.gameObject, null, J.transform.position - new Vector3(0, 0, 5), Quaternion.identity, true);
+        fleche s = Object.FindObjectsOfType<fleche>().Except(avant).Single();
+        Frames(0.1f);
+        Assert.True(s.GetComponent<Rigidbody>().velocity.z < -10f);
+        Frames(0.4f);
+        Assert.True(s == null);
+        Assert.True(C.m_fVie < C.m_fVieMax);
+        Assert.Equal(PlayerSourceBehavior.TypeOfRandom.Hurt, J.GetComponent<PlayerSourceBehavior>().ChoosingRandom);
+    }
+
+    [Fact]
+    public void impactRocher_HurtsAndEndsOnTouch()
+    {
+        int v = E.m_fVie;
+        impactRocher s = Lancer<impactRocher>("impactRocher", E.transform.position);
+        Frames(0.1f);
+        Assert.True(E.m_fVie < v);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void impactjumpMino_FliesOutAtThirtyAndEndsAfterThreeSeconds()
+    {
+        impactjumpMino s = Lancer<impactjumpMino>("JumpCailloux", null, Quaternion.Euler(30, 90, 0));
+        Frames(0.1f);
+        Assert.Equal(30f * Mathf.Cos(30 * Mathf.Deg2Rad), s.GetComponent<Rigidbody>().velocity.x, 1);
+        Frames(3f);
         Assert.True(s == null);
     }
 }
