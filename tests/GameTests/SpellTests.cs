@@ -246,4 +246,181 @@ public class SpellTests : IDisposable
         Frames(3f);
         Assert.True(s == null);
     }
+
+    [Theory]
+    [InlineData("impactoeil", 0f, 0f)]
+    [InlineData("impactoeil1", 90f, 1f)]
+    [InlineData("oeil", 0f, 0f)]
+    public void Eyes_OutOfSightTurnAgainstTheirParentsForward(string nom, float lacet, float cosinus)
+    {
+        // An eye sits beside its owner, who faces +z.
+        SpellsScript s = Lancer<SpellsScript>(nom, J.transform.position + Vector3.right * 2, Quaternion.Euler(0, lacet, 0));
+        s.transform.parent = J.transform;
+        if (s is oeil) ((oeil)s).m_pParent = J.transform;
+        Frames(1f);
+        Assert.Equal(cosinus, Mathf.Abs(Vector3.Dot(s.transform.forward, J.transform.forward)), 1);
+    }
+
+    [Fact]
+    public void impactondechoc_GrowsHurtsAndEndsAfterASecond()
+    {
+        int v = E.m_fVie;
+        impactondechoc s = Lancer<impactondechoc>("impactondechoc", E.transform.position);
+        Frames(0.5f);
+        Assert.True(E.m_fVie < v);
+        Pres(new Vector3(2, 5, 2), s.transform.localScale, 0.1f);
+        Frames(0.6f);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void impactondechocGraph_EndsAfterASecond()
+    {
+        impactondechocGraph s = Lancer<impactondechocGraph>("impactondechocGraph");
+        Frames(0.9f);
+        Assert.True(s != null);
+        Frames(0.2f);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void impactondechocQuad_RisesAndRunsItsShaderTimeThenEnds()
+    {
+        Vector3 p = J.transform.position + new Vector3(0, 0, 5);
+        impactondechocQuad s = Lancer<impactondechocQuad>("impactondechocQuad", p);
+        Frames(0.5f);
+        Pres(p + new Vector3(0, 0.1f, 0), s.transform.position);
+        Assert.InRange(s.GetComponent<Renderer>().material.GetFloat("_time_action"), 0.1f, 0.2f);
+        Frames(0.6f);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void motard_IsLobbedFromAboveItsCasterAndEndsOnTouch()
+    {
+        int v = E.m_fVie;
+        motard s = Lancer<motard>("motard", J.transform.position + new Vector3(0, 0, 3.1f));
+        Frames(0.1f);
+        Assert.True(s.transform.position.y > 5f);
+        Frames(1.5f);
+        Assert.True(s == null);
+        Assert.True(E.m_fVie < v);
+    }
+
+    [Fact]
+    public void ondechoc_RunsAlongTheGroundDroppingRocksAndHurts()
+    {
+        int v = E.m_fVie;
+        ondechoc s = Lancer<ondechoc>("ondechoc", J.transform.position + new Vector3(0, 0, 2));
+        Frames(0.2f);
+        Assert.True(s.transform.position.z > J.transform.position.z + 5);
+        Assert.True(E.m_fVie < v);
+        Frames(0.4f);
+        Assert.True(s == null);
+        Assert.True(Nombre<impactondechocCaillou>() > 5);
+    }
+
+    [Fact]
+    public void impactondechocCaillou_RisesToTheGroundThenSinksAway()
+    {
+        Lancer<ondechoc>("ondechoc");
+        Frames(0.1f);
+        impactondechocCaillou c = Object.FindObjectOfType<impactondechocCaillou>();
+        Assert.True(c.transform.position.y < -1f);
+        Frames(0.6f);
+        Assert.Equal(0f, c.transform.position.y, 2);
+        Frames(2f);
+        Assert.True(c == null);
+    }
+
+    [Fact]
+    public void spellMinijumpMino_LandsWithItsRocksAndEnds()
+    {
+        Vector3 p = J.transform.position + new Vector3(0, 0, 5);
+        spellMinijumpMino s = Lancer<spellMinijumpMino>("spellMinijumpMino", p);
+        Frames(0.1f);
+        Pres(p, GameObject.Find("Effet(Clone)").transform.position);
+        Assert.False(C.m_bTechniqueControl);
+        Frames(3.5f);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void spellcharge_CarriesItsCasterAndHurtsOnTheWay()
+    {
+        int v = E.m_fVie;
+        Vector3 p = J.transform.position;
+        spellcharge s = Lancer<spellcharge>("spellcharge", p + new Vector3(0, 0, 10));
+        Frames(0.2f);
+        Assert.True(C.m_bTechniqueControl);
+        Frames(0.3f);
+        Assert.True(s == null);
+        Assert.False(C.m_bTechniqueControl);
+        Assert.InRange(J.transform.position.z - p.z, 9f, 12f);
+        Assert.True(E.m_fVie < v);
+        Assert.True(GameObject.Find("Effet(Clone)") != null);
+    }
+
+    [Fact]
+    public void spellchargejump_HurtsWhatItTouchesAndStays()
+    {
+        int v = E.m_fVie;
+        spellchargejump s = Lancer<spellchargejump>("spellchargejump", E.transform.position);
+        Frames(2f);
+        Assert.True(E.m_fVie < v);
+        Assert.True(s != null);
+    }
+
+    [Fact]
+    public void spelleffondrement_EndsOnItsFirstFrame()
+    {
+        spelleffondrement s = Lancer<spelleffondrement>("spelleffondrement");
+        EngineHost.RunFrames(1);
+        Assert.True(s == null);
+        Assert.True(C.m_fattack > 1f);
+    }
+
+    [Fact]
+    public void spelljump_ThrowsItsCasterAndEndsOnLanding()
+    {
+        Vector3 p = J.transform.position;
+        spelljump s = Lancer<spelljump>("spelljump", p + new Vector3(0, 0, 10));
+        Frames(0.5f);
+        Assert.True(J.transform.position.y > 1f);
+        Assert.True(C.m_bTechniqueControl);
+        Frames(1.5f);
+        Assert.True(s == null);
+        Assert.False(C.m_bTechniqueControl);
+        Assert.InRange(J.transform.position.z - p.z, 8f, 14f);
+    }
+
+    [Fact]
+    public void spelljumpMino_LandsAmong32Rocks()
+    {
+        spelljumpMino s = Lancer<spelljumpMino>("spelljumpMino", J.transform.position + new Vector3(0, 0, 10));
+        Frames(2f);
+        Assert.True(s == null);
+        Assert.Equal(32, Nombre<impactjumpMino>());
+    }
+
+    [Fact]
+    public void spellondechocParti_StandsBeforeItsCasterTwoSeconds()
+    {
+        spellondechocParti s = Lancer<spellondechocParti>("spellondechocParti");
+        Frames(1.9f);
+        Pres(J.transform.position + J.transform.forward * 0.5f + Vector3.up * 0.5f, s.transform.position);
+        Frames(0.2f);
+        Assert.True(s == null);
+    }
+
+    [Fact]
+    public void spelltornade_WandersOnTheGroundFiveSeconds()
+    {
+        spelltornade s = Lancer<spelltornade>("spelltornade");
+        Frames(1f);
+        Assert.InRange(Vector3.Distance(s.transform.position, J.transform.position), 4f, 7f);
+        Assert.Equal(0f, s.transform.position.y, 2);
+        Frames(4.1f);
+        Assert.True(s == null);
+    }
 }
