@@ -253,7 +253,8 @@ namespace UnityEngine
             Vector3 pos = transform.position + v * dt;
             if (w.sqrMagnitude > 0f) transform.rotation = Quaternion.AngleAxis(w.magnitude * Mathf.Rad2Deg * dt, w.normalized) * transform.rotation;
             // Resting on the terrain: the lowest solid collider of the body (or its pivot) stays on the ground.
-            // A body whose colliders are all triggers or disabled goes through the ground.
+            // A body whose colliders are all triggers or disabled goes through the ground, as does one
+            // already far under it.
             float bottom = 0f; bool any = false, none = true;
             foreach (Collider col in GetComponentsInChildren<Collider>())
             {
@@ -267,6 +268,7 @@ namespace UnityEngine
                 {
                     float h;
                     if (!tc.enabled || !tc.Ground(pos.x, pos.z, out h) || pos.y + bottom > h + 0.01f) continue;
+                    if (transform.position.y + bottom < h - 1f) continue;   // far under the ground: not held by it
                     pos.y = Mathf.Max(pos.y, h - bottom);
                     if (v.y < 0f) v.y = 0f;
                     Vector3 flat = new Vector3(v.x, 0f, v.z);

@@ -423,4 +423,73 @@ public class SpellTests : IDisposable
         Frames(4.1f);
         Assert.True(s == null);
     }
+
+    /// <summary>Casts as IA1 does, through SpellSpawn with no turn, the player being the caster.</summary>
+    T LancerIA<T>(string nom, Vector3 pos) where T : Component
+    {
+        SpellSpawn.InstanciateSpell(nom, J, null, pos, Quaternion.identity, true);
+        return Object.FindObjectOfType<T>();
+    }
+
+    [Fact]
+    public void spellshadowstrike_SinksItsCasterAndBringsItBack()
+    {
+        spellshadowstrike s = LancerIA<spellshadowstrike>("spellshadowstrike", J.transform.position + Vector3.forward * 5);
+        Frames(0.5f);
+        Assert.True(J.transform.position.y < -0.5f);
+        Assert.False(J.GetComponent<SphereCollider>().enabled);
+        Frames(1.5f);
+        Assert.True(s == null);
+        Assert.True(J.transform.position.y > -0.1f);
+        Assert.True(J.GetComponent<SphereCollider>().enabled);
+        Assert.False(C.m_bTechniqueControl);
+    }
+
+    [Fact]
+    public void spellshadowWalk_TravelsUnderTheGroundToTheFarthestEdge()
+    {
+        spellshadowWalk s = LancerIA<spellshadowWalk>("spellshadowWalk", new Vector3(100, 0, 180));
+        Frames(1.1f);
+        Assert.True(J.transform.position.y < -900f);
+        Frames(21f);
+        Assert.True(s == null);
+        Pres(new Vector3(100, J.transform.position.y, 198), J.transform.position, 0.5f);
+        Assert.False(C.m_bTechniqueControl);
+    }
+
+    [Fact]
+    public void spellunderground_DigsHidesItsCasterThenBringsItOut()
+    {
+        Vector3 p = J.transform.position;
+        spellunderground s = LancerIA<spellunderground>("spellunderground", p + Vector3.forward * 5);
+        Frames(0.1f);
+        Assert.NotNull(GameObject.Find("Effet(Clone)"));
+        bool bCache = false;
+        for (int i = 0; i < 84; i++) { EngineHost.RunFrames(1); bCache |= J.transform.position.y < -900f; }
+        Assert.True(bCache);
+        Pres(p, J.transform.position, 0.6f);
+        Assert.True(C.m_bTechniqueControl);
+        Frames(0.6f);
+        Assert.True(s == null);
+        Assert.False(C.m_bTechniqueControl);
+    }
+
+    [Fact]
+    public void spellCanalSpawner_WalksItsCasterToTheWellUntilHurt()
+    {
+        Creator puits = Object.FindObjectOfType<Creator>();
+        puits.m_iCreationType = Creator.CreaType.CanaliseChaman;
+        Animator a = J.GetComponent<Animator>();
+        a.SetInteger("RandTakeDamages", -1);
+        float d = Vector3.Distance(J.transform.position, puits.transform.position);
+        spellCanalSpawner s = LancerIA<spellCanalSpawner>("spellCanalSpawner", J.transform.position);
+        Frames(2f);
+        Assert.True(Vector3.Distance(J.transform.position, puits.transform.position) < d - 1f);
+        Assert.True(C.m_bTechniqueControl);
+        Assert.Equal(2, J.transform.Find("attack").childCount);
+        a.SetInteger("RandTakeDamages", 0);
+        Frames(0.1f);
+        Assert.True(s == null);
+        Assert.False(C.m_bTechniqueControl || C.m_bCanalisation);
+    }
 }
