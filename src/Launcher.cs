@@ -61,10 +61,15 @@ public static class Launcher
             string[] szNomClasse = szSort.Split(':');
             GameObject pSort = Objet(szNomClasse[0], m_pPrefabs);
             pSort.AddComponent(typeof(Launcher).Assembly.GetType(szNomClasse[szNomClasse.Length - 1]));
-            pSort.AddComponent<SphereCollider>().isTrigger = true;
+            // Sur la couche Ignore Raycast, que les rayons vers le sol traversent
+            pSort.layer = 2;
+            SphereCollider pZone = pSort.AddComponent<SphereCollider>();
+            pZone.isTrigger = true;
+            pZone.radius = 1f;
             pSort.AddComponent<Rigidbody>().useGravity = false;
+            // Le lanceur est toujours exclu : un sort de joueur touche les ennemis, un sort d'ennemi le joueur
             pSorts.Add(new SpellObject { name = szNomClasse[0], Prefab = pSort, m_fRange = 15f, minRange = 2f,
-                targetLayerMask = LayerMask.GetMask("mechant"), dominance = 1f, spellStat = new RPGStatSpell(10, 100, 10, 2f) });
+                targetLayerMask = LayerMask.GetMask("player", "mechant", "Destructible"), dominance = 1f, spellStat = new RPGStatSpell(10, 100, 10, 2f) });
         }
         EngineHost.RegisterResource("SpellDatabase", pSorts);
         EngineHost.RegisterResource("EntityDatabase", m_pEnnemis = Ennemis(pSorts));
@@ -121,21 +126,11 @@ public static class Launcher
     /// <summary>
     /// What each spell prefab of the base reads besides its class: its times, the effect prefabs it
     /// spawns, and on the player the hands, the spell lists of SpellEnemy and a body that jumps.
-    /// Spells sit on the Ignore Raycast layer, so the rays at the ground go through them, and aim at
-    /// every side, since the caster's own layer is left out.
     /// </summary>
     static void DetailsSorts(SpellDatabase pSorts, GameObject pJoueur)
     {
         GameObject pEffet = Objet("Effet", m_pPrefabs);
-        for (int i = 0; i < pSorts.Count; i++)
-        {
-            pSorts[i].Prefab.layer = 2;
-            // Le lanceur est toujours exclu : un sort de joueur touche les ennemis, un sort d'ennemi le joueur
-            pSorts[i].targetLayerMask = LayerMask.GetMask("player", "mechant", "Destructible");
-            pSorts[i].Prefab.GetComponent<SphereCollider>().radius = 1f;
-        }
         Func<string, GameObject> Sort = szNom => pSorts[szNom].Prefab;
-        Sort("MinoCaC").GetComponent<CaC>().Duration = 0.5f;
         Sort("Spell1").GetComponent<Spell1>().Duration = 0.5f;
         Sort("Spell2").GetComponent<Spell2>().Duration = 0.5f;
         Sort("Spell3").GetComponent<Spell3>().Duration = 0.5f;
@@ -168,9 +163,6 @@ public static class Launcher
 
         pJoueur.GetComponent<CaracObjet>().m_pMain = new[] { pJoueur.transform.Find("attack") };
         pJoueur.AddComponent<SpellEnemy>();
-        Rigidbody pCorps = pJoueur.GetComponent<Rigidbody>();
-        pCorps.isKinematic = false;
-        pCorps.useGravity = true;
     }
 
     static EntityDatabase Ennemis(SpellDatabase pSorts)
@@ -209,8 +201,6 @@ public static class Launcher
         pEntite.serialattribute.Add(new EntityObject.SerializedAttrib(RPGStatType.Health, 60));
         pEntite.serialattribute.Add(new EntityObject.SerializedAttrib(RPGStatType.MoveSpeed, 80));
         pEntite.spells = new int[] { pSorts["fleche"].Index };
-        // Les flèches des ennemis touchent le joueur (la couche du tireur reste exclue)
-        pSorts["fleche"].targetLayerMask = LayerMask.GetMask("mechant", "player");
         EntityDatabase pBase = ScriptableObject.CreateInstance<EntityDatabase>();
         pBase.Add(pEntite);
         return pBase;
@@ -250,9 +240,8 @@ public static class Launcher
         pVoix.FirstIndexLowLife = 15; pVoix.LastIndexLowLife = 16;
         pVoix.SoundCoolddown = 2f;
         pJoueur.AddComponent<Animator>();
-        Rigidbody pCorps = pJoueur.AddComponent<Rigidbody>();
-        pCorps.isKinematic = true;
-        pCorps.useGravity = false;
+        // Un corps pesant, que les sorts de saut lancent
+        pJoueur.AddComponent<Rigidbody>();
         pJoueur.AddComponent<SphereCollider>().center = new Vector3(0f, 0.5f, 0f);
         pJoueur.AddComponent<LineRenderer>();
         Objet("totor", Objet("attack", pJoueur.transform).transform).AddComponent<MeshRenderer>();

@@ -130,15 +130,16 @@ public class SpellTests : IDisposable
     [Fact]
     public void SpellTourbilol_SpinsItsCasterWithItsEffectThenEnds()
     {
+        int n = J.transform.childCount;
         SpellTourbilol s = Lancer<SpellTourbilol>("SpellTourbilol");
         Frames(0.1f);
         Assert.True(J.GetComponent<Animator>().GetBool("Toubilol"));
         Assert.NotEqual(Quaternion.identity, J.transform.rotation);
-        Assert.Equal(2, J.transform.childCount);
+        Assert.Equal(n + 1, J.transform.childCount);
         Frames(1f);
         Assert.True(s == null);
         Assert.False(J.GetComponent<Animator>().GetBool("Toubilol"));
-        Assert.Equal(1, J.transform.childCount);
+        Assert.Equal(n, J.transform.childCount);
     }
 
     [Fact]
