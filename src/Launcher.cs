@@ -242,7 +242,10 @@ public static class Launcher
         pJoueur.AddComponent<Animator>();
         // Un corps pesant, que les sorts de saut lancent
         pJoueur.AddComponent<Rigidbody>();
-        pJoueur.AddComponent<SphereCollider>().center = new Vector3(0f, 0.5f, 0f);
+        // Le corps du joueur, à la hauteur où IA1 le cherche du regard (2 au-dessus du sol)
+        SphereCollider pCorpsJoueur = pJoueur.AddComponent<SphereCollider>();
+        pCorpsJoueur.center = new Vector3(0f, 1.1f, 0f);
+        pCorpsJoueur.radius = 1.1f;
         pJoueur.AddComponent<LineRenderer>();
         Objet("totor", Objet("attack", pJoueur.transform).transform).AddComponent<MeshRenderer>();
         JoueurAnimeEtSorts(pJoueur, pSorts);

@@ -124,10 +124,11 @@ public class EnemyTests : IDisposable
         EngineHost.RunFrames(20);
         Assert.Same(Joueur, ennemi.m_Target);
         EngineHost.RunFrames(400);
-        Assert.InRange(Distance(ennemi, Joueur), 14.5f, 15.6f);
+        // Stops at its range from the edge of the player's body (radius 1.1)
+        Assert.InRange(Distance(ennemi, Joueur), 15.6f, 16.7f);
         Assert.True(Joueur.m_fVie < 100);
         Joueur.Kill();
-        EngineHost.RunFrames(10);
+        EngineHost.RunFrames(100);   // once its shot (1.5 s) is over
         Assert.Null(ennemi.m_Target);
     }
 
