@@ -199,7 +199,7 @@ public static class Launcher
 
         EntityObject pEntite = new EntityObject("Enemy Distance", pEnnemi, pEnnemi.layer);
         pEntite.serialattribute.Add(new EntityObject.SerializedAttrib(RPGStatType.Health, 60));
-        pEntite.serialattribute.Add(new EntityObject.SerializedAttrib(RPGStatType.MoveSpeed, 80));
+        pEntite.serialattribute.Add(new EntityObject.SerializedAttrib(RPGStatType.MoveSpeed, 500));
         pEntite.spells = new int[] { pSorts["fleche"].Index };
         EntityDatabase pBase = ScriptableObject.CreateInstance<EntityDatabase>();
         pBase.Add(pEntite);

@@ -268,7 +268,7 @@ namespace UnityEngine
                 {
                     float h;
                     if (!tc.enabled || !tc.Ground(pos.x, pos.z, out h) || pos.y + bottom > h + 0.01f) continue;
-                    if (transform.position.y + bottom < h - 1f) continue;   // far under the ground: not held by it
+                    if (transform.position.y < h - 1f) continue;   // far under the ground: not held by it
                     pos.y = Mathf.Max(pos.y, h - bottom);
                     if (v.y < 0f) v.y = 0f;
                     Vector3 flat = new Vector3(v.x, 0f, v.z);

@@ -55,7 +55,7 @@ public class EnemyTests : IDisposable
         IA1 ennemi = Tous<IA1>().Single();
         Assert.Equal(1, createur.m_iMaxCreation);
         Assert.Equal(60, ennemi.m_fVieMax);
-        Assert.Equal(0.8f, ennemi.m_fMoveSpeed, 4);
+        Assert.Equal(5f, ennemi.m_fMoveSpeed, 4);
         Assert.Equal("fleche", ennemi.GetComponent<SpellContainer>().spells.Single().name);
         Assert.Same(createur.m_pPathPatrol, ennemi.m_pPathPatrol);
 
@@ -160,9 +160,9 @@ public class EnemyTests : IDisposable
         EngineHost.RunFrames(60);
         Assert.NotEqual(arret, ennemi.transform.position);
 
-        // Hors de vue, l'alerte s'éteint en 10 s et la cible est lâchée
-        Placer(Joueur, 100f, 195f);
-        EngineHost.RunFrames(620);
+        // Hors de vue (aucun rayon ne le touche), l'alerte s'éteint en 10 s, reprise une fois de l'allié encore alerté, et la cible est lâchée
+        Joueur.GetComponent<SphereCollider>().enabled = false;
+        EngineHost.RunFrames(840);
         Assert.Null(ennemi.m_Target);
         Assert.Null(allie.m_Target);
     }
@@ -249,7 +249,7 @@ public class EnemyTests : IDisposable
         Assert.Equal(50, copie.m_fVie);
         Assert.Equal(0, copie.m_fVieMax);
         Assert.Equal(new[] { 50, 60 }, new[] { initiale.m_fVie, initiale.m_fVieMax });
-        Assert.Equal(0.8f, initiale.m_fMoveSpeed, 4);
+        Assert.Equal(5f, initiale.m_fMoveSpeed, 4);
         ennemi.Kill();
         Assert.Equal(0, ennemi.GetComponent<RPGStatCollection>().GetStat<RPGVital>(RPGStatType.Health).StatCurrentValue);
     }

@@ -170,8 +170,10 @@ public class PlayerTests : IDisposable
         PlayerSourceBehavior voix = joueur.GetComponent<PlayerSourceBehavior>();
         Func<string> joue = () => source.isPlaying ? source.clip.name : "";
 
-        // A long walk: the walk voice, then no idle voice comes in between
-        Clic(KeyCode.Mouse1, new Vector3(100f, 0f, 110f));
+        // A long walk, the button held: the walk voice, then no idle voice comes in between
+        Viser(new Vector3(100f, 0f, 110f));
+        Input.Press(KeyCode.Mouse1);
+        EngineHost.RunFrames(2);
         Assert.Contains(joue(), new[] { "voix9", "voix10" });
 
         joueur.GetComponent<RPGStatCollection>().GetStat<RPGVital>(RPGStatType.Health).StatCurrentValue = 20;

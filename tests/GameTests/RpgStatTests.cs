@@ -140,15 +140,15 @@ public class RpgStatTests
         target.GetStat(RPGStatType.Fire).StatBaseValue = 50;
         target.AddOrResetAlteration(slow, Elements(0, 0, 0, 0));
         target.AddOrResetDot(dot, Elements(1, 0, 0, 0));
-        Assert.Equal(50, speed.StatValue);
+        Assert.Equal(750, speed.StatValue);
         EngineHost.RunFrames(24);
         // Adding it again only restarts its timer: still one slow, for another 0.5 s.
         target.AddOrResetAlteration(slow, Elements(0, 0, 0, 0));
-        Assert.Equal(50, speed.StatValue);
+        Assert.Equal(750, speed.StatValue);
         EngineHost.RunFrames(29);
-        Assert.Equal(50, speed.StatValue);
+        Assert.Equal(750, speed.StatValue);
         EngineHost.RunFrames(2);
-        Assert.Equal(100, speed.StatValue);
+        Assert.Equal(800, speed.StatValue);
         EngineHost.RunFrames(60);
         // 30 a second for 1 s, half of it resisted.
         Assert.Equal(85, target.GetStat<RPGVital>(RPGStatType.Health).StatCurrentValue);

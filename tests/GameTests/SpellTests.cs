@@ -468,7 +468,8 @@ public class SpellTests : IDisposable
         bool bCache = false;
         for (int i = 0; i < 84; i++) { EngineHost.RunFrames(1); bCache |= J.transform.position.y < -900f; }
         Assert.True(bCache);
-        Pres(p, J.transform.position, 0.6f);
+        // Out where it went in, turned toward its exit mark
+        Pres(p, Vector3.Scale(J.transform.position, new Vector3(1f, 0f, 1f)), 0.6f);
         Assert.True(C.m_bTechniqueControl);
         Frames(0.6f);
         Assert.True(s == null);
