@@ -294,10 +294,7 @@ public static class Launcher
     {
         Scene(() =>
         {
-            GameObject pCanvas = Objet("Canvas", null);
-            pCanvas.AddComponent<Canvas>();
-            foreach (string szBouton in new[] { "ButtonStartHost", "ButtonSettingJoin", "ButtonSettings", "ButtonCredit", "ButtonCreajeux", "ButtonQuit" })
-                Objet(szBouton, pCanvas.transform).AddComponent<Button>();
+            CanvasMenu("Canvas");
 
             GameObject pReseau = Objet("NetworkManager", null, "NetworkManagerCustom");
             NetworkManagerCustom pManager = pReseau.AddComponent<NetworkManagerCustom>();
@@ -319,12 +316,13 @@ public static class Launcher
     }
 
     /// <summary>
-    /// The level's menu canvas: the menu's buttons, which the lobby's message boxes disable in every
-    /// scene (NetworkManagerCustom.OnGUI finds them by name). Nothing is wired to them in the level.
+    /// A canvas with the menu's buttons. The level holds one too ("CanvasMenu"), since the lobby's
+    /// message boxes disable those buttons in every scene (NetworkManagerCustom.OnGUI finds them by
+    /// name); nothing is wired to them there.
     /// </summary>
-    static void MenuEnJeu()
+    static void CanvasMenu(string szNom)
     {
-        GameObject pCanvas = Objet("CanvasMenu", null);
+        GameObject pCanvas = Objet(szNom, null);
         pCanvas.AddComponent<Canvas>();
         foreach (string szBouton in new[] { "ButtonStartHost", "ButtonSettingJoin", "ButtonSettings", "ButtonCredit", "ButtonCreajeux", "ButtonQuit" })
             Objet(szBouton, pCanvas.transform).AddComponent<Button>();
@@ -334,7 +332,7 @@ public static class Launcher
     {
         Scene(() =>
         {
-            MenuEnJeu();
+            CanvasMenu("CanvasMenu");
             GameObject pSol = Objet("Terrain", null);
             TerrainData pDonnees = new TerrainData { heightmapResolution = 257, size = new Vector3(200f, 50f, 200f) };
             Terrain pTerrain = pSol.AddComponent<Terrain>();
