@@ -32,6 +32,14 @@ public class CameraHudTests : IDisposable
         Proche(attendu * Vector3.up, vu * Vector3.up, 0.002f);
     }
 
+    /// <summary>Holds a key for n frames.</summary>
+    static void Tenir(KeyCode touche, int n)
+    {
+        Input.Press(touche);
+        EngineHost.RunFrames(n);
+        Input.Release(touche);
+    }
+
     /// <summary>Puts the player at x z, its navigator with it, and runs frames.</summary>
     void Placer(float x, float z, int frames = 3)
     {
@@ -245,9 +253,7 @@ public class CameraHudTests : IDisposable
         Placer(120f, 120f, 240);
         Proche(m_joueur.transform.position + ecart, Camera.main.transform.position, 0.1f);
 
-        Input.Press(KeyCode.PageUp);
-        EngineHost.RunFrames(1);
-        Input.Release(KeyCode.PageUp);
+        Tenir(KeyCode.PageUp, 1);
         Assert.IsType<RailMoverNew>(manager.CurrentCam);
         Assert.Same(m_joueur.transform, manager.GetTarget());
         EngineHost.RunFrames(300);
@@ -266,20 +272,12 @@ public class CameraHudTests : IDisposable
         Assert.False(m_cam.enabled);
         Quaternion depart = camera.rotation;
 
-        Input.Press(KeyCode.D);
-        EngineHost.RunFrames(40);
-        Input.Release(KeyCode.D);
-        Input.Press(KeyCode.Q);
-        EngineHost.RunFrames(10);
-        Input.Release(KeyCode.Q);
+        Tenir(KeyCode.D, 40);
+        Tenir(KeyCode.Q, 10);
         Proche(new Vector3(93f, 10f, 80f), camera.position);
 
-        Input.Press(KeyCode.LeftArrow);
-        EngineHost.RunFrames(20);
-        Input.Release(KeyCode.LeftArrow);
-        Input.Press(KeyCode.DownArrow);
-        EngineHost.RunFrames(10);
-        Input.Release(KeyCode.DownArrow);
+        Tenir(KeyCode.LeftArrow, 20);
+        Tenir(KeyCode.DownArrow, 10);
         Quaternion attendu = depart * Quaternion.AngleAxis(-10f, Vector3.up) * Quaternion.AngleAxis(5f, Vector3.right);
         Meme(attendu, camera.rotation);
     }
