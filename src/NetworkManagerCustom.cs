@@ -235,6 +235,7 @@ public class NetworkManagerCustom : NetworkManager
             if (iConnexion == null)
             {
                 bPBCoStartHost = true;
+                bJouerSeul = false;
             }
         }
     }
@@ -378,6 +379,7 @@ public class NetworkManagerCustom : NetworkManager
         string sDateTime = System.DateTime.Now.ToString("dd/MM/yy HH:mm:ss");
         WWWForm form = new WWWForm();
         form.AddField("ip", sIPLocal);
+        sIPLocal = "NotInit";
         form.AddField("pseudo", sPseudo);
         form.AddField("datetime", sDateTime);
         form.AddField("gametime", sTempsDeJeux);
@@ -1055,7 +1057,6 @@ public class NetworkManagerCustom : NetworkManager
 
         ServerDataIPURL = "http://www.gameserver.example/karneage/reciveinfo.php";
         iPort = 6666;
-        sIPLocal = "NotInit";
         id = WindowsIdentity.GetCurrent();
         ipAddress = "Rejoindre IP";
         bPlayerAjouter = false;

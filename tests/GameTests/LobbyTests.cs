@@ -97,6 +97,12 @@ public class LobbyTests : IDisposable
     [Fact]
     public void L2_TheCreateButtonRegistersTheGameHostsOn7787AndLogs()
     {
+        // Une partie solo qui échoue (port 7797 pris) ne rend pas la suivante solo
+        var pPris = new TcpListener(IPAddress.Any, 7797);
+        pPris.Start();
+        try { Assert.True(UIHost.ClickButton("ButtonStartHost")); EngineHost.RunFrames(2); }
+        finally { pPris.Stop(); }
+        Gui("Ok");
         Creer();
 
         Assert.True(NetworkServer.active);
@@ -246,7 +252,7 @@ public class LobbyTests : IDisposable
         Assert.True(Montre("Merci à vous d'avoir joué"));
         Assert.False(Log("logdeco.php"));
         Gui("Ok");
-        Assert.True(Log("logdeco.php ip=NotInit pseudo=" + Pseudo));
+        Assert.True(Log("logdeco.php ip=127.0.0.1 pseudo=" + Pseudo));
         Assert.Contains(m_lobby.Journal, l => l.StartsWith("logdeco.php") && l.EndsWith(" gametime=0:0:2 note=6 commentaire=Bravo"));
     }
 
