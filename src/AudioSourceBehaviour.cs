@@ -144,9 +144,6 @@ public class AudioSourceBehaviour : MonoBehaviour {
                 AllowPlay = !Source.isPlaying;
 
             }
-            // This runs after the cooldown assignment above, so the cooldown is overwritten with
-            // zero.
-            Chrono = 0;
         }
         if (!Source.isPlaying)
         {
@@ -168,7 +165,6 @@ public class AudioSourceBehaviour : MonoBehaviour {
                 AllowPlay = !Source.isPlaying;
 
             }
-            Chrono = 0;
         }
         if (!Source.isPlaying)
         {

@@ -117,6 +117,7 @@ namespace UnityEngine
             TerrainData td = Data;
             Vector3 lo, hi; float t0, t1;
             Aabb(out lo, out hi);
+            lo.y -= 1f;     // a ground at the bottom face is crossed, not left at a rounding's width above
             if (td == null || !Slab(o, d, lo, hi, out t0, out t1) || t0 > max) return false;
             t1 = Mathf.Min(t1, max);
             float cell = Mathf.Min(td.size.x / (td.heightmapWidth - 1), td.size.z / (td.heightmapHeight - 1));

@@ -45,6 +45,14 @@ public class PlayerTests : IDisposable
         m_jeu.JouerSeul();
         GameObject joueur = Player_Network_Setup.PlayerLocal;
 
+        // Un point du sol plat au fond de la boîte du terrain (95.3, 0, 105.3), la caméra posée
+        EngineHost.RunFrames(55);
+        Input.mousePosition = new Vector3(320f, 536f, 0f);
+        Input.Press(KeyCode.Mouse1);
+        EngineHost.RunFrames(2);
+        Input.Release(KeyCode.Mouse1);
+        Assert.Equal(1, Nombre("FeedBack(Clone)"));
+        EngineHost.RunFrames(30);
         Clic(KeyCode.Mouse1, new Vector3(100f, 0f, 103f));
         Assert.Equal(1, Nombre("FeedBack(Clone)"));
         EngineHost.RunFrames(30);
@@ -207,11 +215,17 @@ public class PlayerTests : IDisposable
                 son.PlayingBehaviour = jeu;
                 son.ChoosingTrackBehavior = choix;
                 son.Clips = clips;
+                son.SoundCoolddown = jeu == AudioSourceBehaviour.PlayBehave.EventDelay ? 2f : 0f;
                 EngineHost.RunFrames(3);
                 Assert.Equal(jeu == AudioSourceBehaviour.PlayBehave.Repeating, go.GetComponent<AudioSource>().isPlaying);
                 son.AllowPlay = true;
                 EngineHost.RunFrames(3);
                 Assert.True(go.GetComponent<AudioSource>().isPlaying);
+                // 0.2 s plus tard, le clip fini : le mode à délai attend ses 2 s
+                EngineHost.RunFrames(12);
+                son.AllowPlay = true;
+                EngineHost.RunFrames(3);
+                Assert.Equal(jeu != AudioSourceBehaviour.PlayBehave.EventDelay, go.GetComponent<AudioSource>().isPlaying);
             }
 
         GameObject declencheur = new GameObject("TriggerSound");
