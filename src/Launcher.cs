@@ -130,6 +130,7 @@ public static class Launcher
     static void DetailsSorts(SpellDatabase pSorts, GameObject pJoueur)
     {
         GameObject pEffet = Objet("Effet", m_pPrefabs);
+        pEffet.AddComponent<UnityEngine.Networking.NetworkIdentity>();
         Func<string, GameObject> Sort = szNom => pSorts[szNom].Prefab;
         Sort("Spell1").GetComponent<Spell1>().Duration = 0.5f;
         Sort("Spell2").GetComponent<Spell2>().Duration = 0.5f;
@@ -152,6 +153,7 @@ public static class Launcher
         Sort("impactondechocQuad").AddComponent<MeshRenderer>();
         GameObject pCailloux = Objet("Cailloux", m_pPrefabs);
         pCailloux.AddComponent<impactondechocCaillou>();
+        pCailloux.AddComponent<UnityEngine.Networking.NetworkIdentity>();
         Sort("ondechoc").GetComponent<ondechoc>().m_pModelCailloux = pCailloux;
         spellCanalSpawner pCanal = Sort("spellCanalSpawner").GetComponent<spellCanalSpawner>();
         pCanal.m_ModelEffetSurPuit = pCanal.m_ModelEffetSurMain = pEffet;

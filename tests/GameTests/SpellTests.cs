@@ -122,6 +122,7 @@ public class SpellTests : IDisposable
         Frames(0.1f);
         Assert.Equal(-1000f, s.transform.position.y);
         Assert.Equal(2, J.transform.Find("attack").childCount);
+        Assert.NotEqual(0u, J.transform.Find("attack").GetComponentInChildren<UnityEngine.Networking.NetworkIdentity>().netId.Value);
         Frames(1.5f);
         Assert.Equal(J.transform.position.y + 3, s.transform.position.y, 2);
         Assert.Equal(15f, s.GetComponent<Rigidbody>().velocity.z, 2);
@@ -319,6 +320,7 @@ public class SpellTests : IDisposable
         Frames(0.4f);
         Assert.True(s == null);
         Assert.True(Nombre<impactondechocCaillou>() > 5);
+        Assert.All(Object.FindObjectsOfType<impactondechocCaillou>(), c => Assert.NotEqual(0u, c.GetComponent<UnityEngine.Networking.NetworkIdentity>().netId.Value));
     }
 
     [Fact]
