@@ -79,7 +79,8 @@ public static class Launcher
         DetailsSorts(pSorts, m_pJoueur);
         // Le navigateur et le cercle 2D que EnemyManager1 donne à chaque personnage
         m_pNavigateur = Objet("Navigator", m_pPrefabs);
-        m_pNavigateur.AddComponent<NavMeshAgent>();
+        // Arrêté puis relancé toutes les quelques frames, il prend sa vitesse en une frame
+        m_pNavigateur.AddComponent<NavMeshAgent>().acceleration = 1000f;
         m_pNavigateur.AddComponent<NavSimul>();
         GameObject pCollision = Objet("Collision2D", m_pPrefabs);
         pCollision.AddComponent<Rigidbody2D>();

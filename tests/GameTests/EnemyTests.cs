@@ -120,7 +120,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void E2_AnEnemyChasesThePlayerToItsSpellRangeAndShootsIt()
     {
-        IA1 ennemi = Ennemi(82f, 100f);
+        IA1 ennemi = Ennemi(82f, 100f, Object.FindObjectOfType<PathPatrol>());
         EngineHost.RunFrames(20);
         Assert.Same(Joueur, ennemi.m_Target);
         EngineHost.RunFrames(400);
@@ -130,6 +130,10 @@ public class EnemyTests : IDisposable
         Joueur.Kill();
         EngineHost.RunFrames(100);   // once its shot (1.5 s) is over
         Assert.Null(ennemi.m_Target);
+        // Puis il rejoint sa patrouille : arrêté à chaque tour de vue (1 frame sur 5), il marche 3 de ses 5 par seconde
+        Vector3 p = ennemi.transform.position;
+        EngineHost.RunFrames(60);
+        Assert.True(Vector3.Distance(p, ennemi.transform.position) > 2.5f);
     }
 
     [Fact]
@@ -262,7 +266,8 @@ public class EnemyTests : IDisposable
         Vector3 p = ennemi.transform.position;
         Assert.True(p.x > 60.3f && p.z > 60.3f);
         Vector3 nav = ennemi.m_pCompoNavSimul.transform.position;
-        Assert.True(Vector2.Distance(new Vector2(p.x, p.z), new Vector2(nav.x, nav.z)) < 0.02f);
+        // The agent leads by the step of one frame (5 / 60)
+        Assert.True(Vector2.Distance(new Vector2(p.x, p.z), new Vector2(nav.x, nav.z)) < 0.1f);
         Assert.True(Vector2.Distance(new Vector2(p.x, p.z), ennemi.m_pCollision2DSimul.m_RigidBody.position) < 0.02f);
 
         IA1 autre = Ennemi(p.x + 0.2f, p.z);
