@@ -251,6 +251,8 @@ public static class Launcher
         pCorpsJoueur.radius = 1.1f;
         pJoueur.AddComponent<LineRenderer>();
         Objet("totor", Objet("attack", pJoueur.transform).transform).AddComponent<MeshRenderer>();
+        // La flèche qui montre l'autre joueur
+        Objet("Boussole", pJoueur.transform).AddComponent<Compass>().Player = pJoueur.transform;
         JoueurAnimeEtSorts(pJoueur, pSorts);
         return pJoueur;
     }

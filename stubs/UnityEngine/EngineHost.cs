@@ -143,8 +143,7 @@ namespace UnityEngine
         static void RunFrame()
         {
             if (s_iPendingScene >= 0) LoadPendingScene();
-            foreach (MonoBehaviour mb in Live<MonoBehaviour>())
-                if (!mb.m_bStarted && mb.m_bAwoken && mb.enabled && !mb.m_bDestroyed) { mb.m_bStarted = true; SendMessageTo(mb, "Start"); }
+            StartNew();
             s_fFixedAccum += Time.deltaTime;
             while (s_fFixedAccum >= FixedStep - 1e-6f)
             {
@@ -157,6 +156,7 @@ namespace UnityEngine
             Broadcast("Update");
             foreach (MonoBehaviour mb in Live<MonoBehaviour>()) RunCoroutines(mb);
             foreach (Component c in Live<Component>()) if (!c.m_bDestroyed) c.EngineUpdate(Time.deltaTime);
+            StartNew();     // what Update made starts before the end of the frame
             Broadcast("LateUpdate");
             foreach (Camera cam in Live<Camera>())
                 if (cam.enabled) SendToObject(cam.gameObject, "OnRenderImage", new RenderTexture(Screen.width, Screen.height, 24), null);
@@ -168,6 +168,12 @@ namespace UnityEngine
             Input.EndFrame();
             Time.time += Time.deltaTime;
             Time.frameCount++;
+        }
+
+        static void StartNew()
+        {
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>())
+                if (!mb.m_bStarted && mb.m_bAwoken && mb.enabled && !mb.m_bDestroyed) { mb.m_bStarted = true; SendMessageTo(mb, "Start"); }
         }
 
         static void RunCoroutines(MonoBehaviour mb)

@@ -48,18 +48,24 @@ namespace UnityEngine
             else if (was && !activeInHierarchy) EngineHost.Disable(this);
         }
 
+        /// <summary>A new component; a script with no parameterless constructor (Compass) is made without its own, as the engine does.</summary>
+        internal static Component Make(Type type)
+        {
+            const System.Reflection.BindingFlags ctor = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            Type made = type;
+            while (made.GetConstructor(ctor, null, Type.EmptyTypes, null) == null) made = made.BaseType;
+            var c = (Component)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+            made.GetConstructor(ctor, null, Type.EmptyTypes, null).Invoke(c, null);
+            return c;
+        }
+
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type need in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (need != null && GetComponent(need) == null) AddComponent(need);
-            // A script with no parameterless constructor (Compass) is made without its own, as the engine does
-            const System.Reflection.BindingFlags ctor = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-            Type made = type;
-            while (made.GetConstructor(ctor, null, Type.EmptyTypes, null) == null) made = made.BaseType;
-            var c = (Component)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
-            made.GetConstructor(ctor, null, Type.EmptyTypes, null).Invoke(c, null);
+            var c = Make(type);
             c.m_gameObject = this;
             if (c is RectTransform)
             {

@@ -130,7 +130,7 @@ namespace UnityEngine
             foreach (Component c in src.m_components)
             {
                 if (c is Transform) continue;
-                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                var copy = GameObject.Make(c.GetType());
                 copy.m_gameObject = go;
                 copy.name = go.name;
                 go.m_components.Add(copy);

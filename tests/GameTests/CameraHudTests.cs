@@ -9,7 +9,7 @@ using Xunit;
 public class CameraHudTests : IDisposable
 {
     readonly Jeu m_jeu = new Jeu();
-    readonly GameObject m_joueur;
+    GameObject m_joueur;
     readonly CameraPattern m_cam;
 
     public CameraHudTests()
@@ -239,12 +239,30 @@ public class CameraHudTests : IDisposable
         Assert.Equal(CameraPattern.CamPattern.Follow, m_cam.CamState);
     }
 
+    /// <summary>A level whose main camera holds a CameraManager in place of its CameraPattern (kept, disabled).</summary>
+    class NiveauAvecManager : MonoBehaviour
+    {
+        void OnLevelWasLoaded(int level)
+        {
+            Camera.main.GetComponent<CameraPattern>().enabled = false;
+            Camera.main.gameObject.AddComponent<CameraManager>();
+        }
+    }
+
     [Fact]
     public void C3_TheCameraManagerFollowsThenRidesItsRail()
     {
-        m_cam.enabled = false;
-        CameraManager manager = Camera.main.gameObject.AddComponent<CameraManager>();
-        manager.SetTarget(m_joueur.transform);
+        // Retour au menu (la note, le merci), puis une partie dans ce niveau : le joueur s'y donne au manager
+        UIHost.ClickButton("ButtonDisconnect");
+        EngineHost.RunFrames(3);
+        GUI.ClickButton("Ok");
+        EngineHost.RunFrames(2);
+        GUI.ClickButton("Ok");
+        EngineHost.RunFrames(2);
+        UnityEngine.Object.DontDestroyOnLoad(Objet("Niveau", Vector3.zero).AddComponent<NiveauAvecManager>().gameObject);
+        m_jeu.JouerSeul();
+        m_joueur = Player_Network_Setup.PlayerLocal;
+        CameraManager manager = Camera.main.GetComponent<CameraManager>();
         manager.RailSelected = Rail<RailNew>("RailNew", new Vector3(80f, 10f, 90f), new Vector3(120f, 10f, 90f));
         EngineHost.RunFrames(1);
         Assert.IsType<Following>(manager.CurrentCam);
@@ -323,11 +341,11 @@ public class CameraHudTests : IDisposable
         actif.Bar1 = flottante;
         actif.Bar2 = fond;
         m_joueur.AddComponent<FPSDisplay>();
-        GameObject autre = Objet("Player9", new Vector3(150f, 0f, 100f));
-        autre.tag = "Player";
-        Compass boussole = Objet("Compass", Vector3.zero).AddComponent<Compass>();
-        boussole.Player = m_joueur.transform;
-        boussole.setTarget(autre.transform);
+        // Un second joueur arrive ; la boussole du joueur local le montre
+        Compass boussole = m_joueur.GetComponentInChildren<Compass>();
+        Assert.False(boussole.enabled);
+        GameObject autre = UnityEngine.Object.Instantiate(UnityEngine.Object.FindObjectOfType<NetworkManagerCustom>().playerPrefab, new Vector3(150f, 0f, 100f), Quaternion.identity);
+        UnityEngine.Networking.NetworkServer.Spawn(autre);
 
         SpellPlayer sorts = m_joueur.GetComponent<SpellPlayer>();
         string heure = DateTime.Now.ToString("HH : mm");
