@@ -440,6 +440,7 @@ public class NetworkManagerCustom : NetworkManager
         yield return w;
         if (!string.IsNullOrEmpty(w.error))
         {
+            bPBConnection = true;
             print(w.error);
         }
         else
@@ -674,9 +675,8 @@ public class NetworkManagerCustom : NetworkManager
             }
         }
         
-        // The flag is set from outside this class. Online, it is cleared and the server entries
-        // are removed. Solo, the flag is not cleared here, so StopHost is called every frame while
-        // it stays set.
+        // The flag is set from outside this class. It is cleared here; online the server entries
+        // are removed, solo the host is stopped.
         if (bDeleteToDisconnect)
         {
             if (bJouerSeul == false)
@@ -686,6 +686,7 @@ public class NetworkManagerCustom : NetworkManager
             }
             else
             {
+                bDeleteToDisconnect = false;
                 base.StopHost(); // Stop avec la fonction jouer seul 
             }
         }

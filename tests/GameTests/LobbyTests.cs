@@ -181,6 +181,15 @@ public class LobbyTests : IDisposable
     public void L4_NoGameAnAddressNotListedAndAChosenEntry()
     {
         AutreJeu("127.0.0.1", 7001, "parti", false);
+        // Le serveur web tombé quand on rejoint : la boîte de connexion
+        Ouvrir();
+        IWebProxy pLobby = WebRequest.DefaultWebProxy;
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + PortLibre() + "/");
+        Panneau("Rejoindre");
+        Assert.True(Montre("Problème de connexion"));
+        Gui("Ok");
+        WebRequest.DefaultWebProxy = pLobby;
+
         Ouvrir();
         Web("deleteTable.php", "port=7001&ip=127.0.0.1");
         Panneau("Rejoindre");
