@@ -107,19 +107,22 @@ public class CameraManager : MonoBehaviour
     /// </summary>
     void ComputePos()
     {
-        // Lerp with Smoothing*deltaTime moves a fixed share of the gap each frame, e.g. 5*0.016 is
-        // about 8%.
-        transform.position = Vector3.Lerp(transform.position, NextPosCam, CurrentCam.Smoothing * Time.deltaTime);
-
+        // Off the follow state, the camera aims Distance ahead of NextPosCam along its view.
+        Vector3 PosVisee = NextPosCam;
         if (CamState == CamPattern.Follow)
         { }
         else
-            transform.position += transform.forward * CurrentCam.Distance;
+            PosVisee += transform.forward * CurrentCam.Distance;
+
+        // Lerp with Smoothing*deltaTime moves a fixed share of the gap each frame, e.g. 5*0.016 is
+        // about 8%.
+        transform.position = Vector3.Lerp(transform.position, PosVisee, CurrentCam.Smoothing * Time.deltaTime);
     }
 
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
         CurrentCam.OnRenderImage();
+        Graphics.Blit(source, destination);
     }
 
     /// <summary>

@@ -117,8 +117,8 @@ public class CameraPattern : NetworkBehaviour
     /// </summary>
     void ComputePos()
     {
-        // Target must be set, or this throws.
-        Quaternion TargetRotation = Quaternion.LookRotation((Target.transform.position + TargetOffset) - transform.position);
+        // Without a target the camera keeps its rotation.
+        Quaternion TargetRotation = Target ? Quaternion.LookRotation((Target.transform.position + TargetOffset) - transform.position) : transform.rotation;
 
         transform.position = Vector3.Lerp(transform.position, NextPosCam, Smoothing * LerpModulator * Time.deltaTime);
         transform.rotation = Quaternion.Slerp(transform.rotation, TargetRotation, Smoothing * LerpModulator * Time.deltaTime);

@@ -135,6 +135,7 @@ public class HideObject : MonoBehaviour
         {
             ShowObject();
         }
-
+        // The camera's image goes on unchanged
+        Graphics.Blit(source, destination);
     }
 }

@@ -38,7 +38,8 @@ public class KarnCam
         Smoothing = 5f;
         Offset = new Vector3(0f, 0f, 0f);
         TargetOffset = new Vector3(0f, 0f, 0f);
-
+        // Only objects on the TransparencibleObject layer can be faded.
+        TargetLayer = LayerMask.GetMask("TransparencibleObject");
     }
 
     public virtual void UpdatePos()

@@ -11,7 +11,7 @@ public class NewLayer : MonoBehaviour
     void OnTriggerExit(Collider _hit)
     {
         Player_Network_Setup Player = _hit.GetComponent<Player_Network_Setup>();
-        if (Player.isLocalPlayer)
+        if (Player && Player.isLocalPlayer)
         {
             int layer = LayerMask.NameToLayer(New_Layer);
             // NameToLayer returns -1 for an unknown name, and then the layer stays as it was.

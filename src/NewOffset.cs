@@ -14,7 +14,7 @@ public class NewOffset : MonoBehaviour
     void OnTriggerExit(Collider _hit)
     {
         Player_Network_Setup Player = _hit.GetComponent<Player_Network_Setup>();
-        if (Player.isLocalPlayer)
+        if (Player && Player.isLocalPlayer)
         {
             CameraPattern Cam = Camera.main.GetComponent<CameraPattern>();
             Cam.Offset = New_Offset;

@@ -16,7 +16,7 @@ public class NewTargetOffset : MonoBehaviour
     {
 
         Player_Network_Setup Player = _hit.GetComponent<Player_Network_Setup>();
-        if (Player.isLocalPlayer)
+        if (Player && Player.isLocalPlayer)
         {
             CameraPattern Cam = Camera.main.GetComponent<CameraPattern>();
             Cam.TargetOffset = New_TargetOffset;

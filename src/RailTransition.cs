@@ -37,7 +37,7 @@ public class RailTransition : MonoBehaviour {
     void OnTriggerEnter(Collider _hit)
     {
         Player_Network_Setup Player = _hit.GetComponent<Player_Network_Setup>();
-        if (Player.isLocalPlayer)
+        if (Player && Player.isLocalPlayer)
         {
             // Overrides whatever pattern the camera had, even mid-rail.
             Cam.CamState = CameraPattern.CamPattern.OnRail;

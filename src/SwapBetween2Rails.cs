@@ -14,7 +14,7 @@ public class SwapBetween2Rails : MonoBehaviour
     void OnTriggerExit(Collider _hit)
     {
         Player_Network_Setup Player = _hit.GetComponent<Player_Network_Setup>();
-        if (Player.isLocalPlayer)
+        if (Player && Player.isLocalPlayer)
         {
 
 

@@ -17,6 +17,8 @@ public class SwapPointLerping : MonoBehaviour {
     Vector3 PosTampon;
 
     private bool IsTransitionOver;
+    // The one that started the camera's transition, the only one to drive it
+    static SwapPointLerping TransitionOwner;
     private float LerpValue;
 
     public float TransitionDuration = 1f;
@@ -34,9 +36,8 @@ public class SwapPointLerping : MonoBehaviour {
 	// Update is called once per frame
 	void LateUpdate () {
 
-	    // OnTransition lives on the shared camera, so every SwapPointLerping in the scene acts on
-	    // it while it is set.
-	    if (Cam.OnTransition)
+	    // OnTransition lives on the shared camera; only the SwapPointLerping that set it acts on it.
+	    if (Cam.OnTransition && TransitionOwner == this)
 	    {
 	        Cam.transform.position =
 	            Vector3.Lerp(
@@ -67,7 +68,7 @@ public class SwapPointLerping : MonoBehaviour {
     void OnTriggerExit(Collider _hit)
     {
         Player_Network_Setup Player = _hit.GetComponent<Player_Network_Setup>();
-        if (Player.isLocalPlayer)
+        if (Player && Player.isLocalPlayer)
         {
             CameraPattern Cam = Camera.main.GetComponent<CameraPattern>();
             
@@ -79,6 +80,7 @@ public class SwapPointLerping : MonoBehaviour {
                     case CameraPattern.CamPattern.Follow:
 
                         Cam.OnTransition = true;
+                        TransitionOwner = this;
                         Cam.Smoothing = NewSmoothing;
                         Cam.ChronoSmoothing = 0;
                         // Captures the start point of the lerp at the moment the player leaves.

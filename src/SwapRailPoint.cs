@@ -12,7 +12,7 @@ public class SwapRailPoint : MonoBehaviour
     void OnTriggerExit(Collider _hit)
     {
         Player_Network_Setup Player = _hit.GetComponent<Player_Network_Setup>();
-        if (Player.isLocalPlayer)
+        if (Player && Player.isLocalPlayer)
         {
 
 

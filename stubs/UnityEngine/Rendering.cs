@@ -117,6 +117,12 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
+    public static class Graphics
+    {
+        /// <summary>Copies source into dest (the screen when null); nothing is drawn here.</summary>
+        public static void Blit(Texture source, RenderTexture dest) { }
+    }
+
     public sealed class Sprite : Object { }
 
     public sealed class Font : Object

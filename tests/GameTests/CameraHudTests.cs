@@ -1,6 +1,7 @@
 // Camera (C1..C5) and HUD (H1): the launcher's level played solo, with the objects the level would hold
 // for a job (rails, trigger zones, bars) set up here, and the player moved through the zones.
 using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -156,6 +157,10 @@ public class CameraHudTests : IDisposable
         Traverser(70f, 70f);
         Assert.Same(railB, m_cam.RailSelected);
 
+        // Another lerping point, which nobody leaves, keeps out of the transition
+        SwapPointLerping autre = Zone<SwapPointLerping>(90f, 60f);
+        autre.NextPattern = CameraPattern.CamPattern.OnRail;
+        autre.TransitionDuration = 0.5f;
         SwapPointLerping lerp = Zone<SwapPointLerping>(80f, 70f);
         lerp.NextPattern = CameraPattern.CamPattern.Follow;
         lerp.TransitionDuration = 0.5f;
@@ -197,6 +202,28 @@ public class CameraHudTests : IDisposable
         Assert.True(m_cam.Shaken);
         Assert.NotNull(GameObject.Find("Effondrement(Clone)"));
         Assert.True(pont == null);
+
+        // A crate (no player set-up) goes through each zone and back out: no zone throws
+        Zone<NewLayer>(90f, 90f);
+        GameObject caisse = Objet("Caisse", new Vector3(50f, 0f, 50f));
+        caisse.AddComponent<BoxCollider>();
+        caisse.AddComponent<Rigidbody>().isKinematic = true;
+        TextWriter console = Console.Out;
+        var sortie = new StringWriter();
+        Console.SetOut(sortie);
+        try
+        {
+            foreach (Vector3 p in new[] { new Vector3(60f, 0f, 60f), new Vector3(70f, 0f, 60f), new Vector3(60f, 0f, 70f), new Vector3(70f, 0f, 70f),
+                                          new Vector3(80f, 0f, 70f), new Vector3(70f, 0f, 80f), new Vector3(90f, 0f, 90f) })
+            {
+                caisse.transform.position = p;
+                EngineHost.RunFrames(3);
+                caisse.transform.position = new Vector3(50f, 0f, 50f);
+                EngineHost.RunFrames(3);
+            }
+        }
+        finally { Console.SetOut(console); }
+        Assert.DoesNotContain("Exception", sortie.ToString());
     }
 
     [Fact]
@@ -271,11 +298,26 @@ public class CameraHudTests : IDisposable
         Placer(120f, 120f, 240);
         Proche(m_joueur.transform.position + ecart, Camera.main.transform.position, 0.1f);
 
+        // A wall on the transparency layer between the camera and the player fades (HideObject off)
+        Camera.main.GetComponent<HideObject>().enabled = false;
+        GameObject mur = Objet("Mur", (Camera.main.transform.position + m_joueur.transform.position) / 2f);
+        mur.layer = LayerMask.NameToLayer("TransparencibleObject");
+        mur.AddComponent<BoxCollider>();
+        Material matiere = mur.AddComponent<MeshRenderer>().material;
+        EngineHost.RunFrames(2);
+        Assert.Equal("Transparent/Diffuse", matiere.shader.name);
+        UnityEngine.Object.Destroy(mur);
+
         Tenir(KeyCode.PageUp, 1);
         Assert.IsType<RailMoverNew>(manager.CurrentCam);
         Assert.Same(m_joueur.transform, manager.GetTarget());
         EngineHost.RunFrames(300);
         Proche(new Vector3(120f, 10f, 90f), Camera.main.transform.position, 0.1f);
+
+        // Distance brings the camera that much closer along its view, and no more
+        manager.CurrentCam.Distance = 2f;
+        EngineHost.RunFrames(300);
+        Assert.Equal(2f, Vector3.Distance(new Vector3(120f, 10f, 90f), Camera.main.transform.position), 1);
     }
 
     [Fact]
