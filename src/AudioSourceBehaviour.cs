@@ -77,9 +77,9 @@ public class AudioSourceBehaviour : MonoBehaviour {
     {
         if (Chrono <= 0)
         {
-            // The integer Random.Range excludes its upper bound, so the last clip is never picked;
-            // with 3 clips only indices 0 and 1 are chosen.
-            int index = Random.Range(0, Clips.Length - 1);
+            // The integer Random.Range excludes its upper bound, so Clips.Length lets every clip,
+            // the last one too, be picked.
+            int index = Random.Range(0, Clips.Length);
             Source.clip = Clips[index];
             Source.Play();
         }
@@ -113,7 +113,7 @@ public class AudioSourceBehaviour : MonoBehaviour {
         // plays one clip.
         if (!Source.isPlaying && AllowPlay)
         {
-            int index = Random.Range(0, Clips.Length - 1);
+            int index = Random.Range(0, Clips.Length);
             Source.clip = Clips[index];
             Source.Play();
             AllowPlay = !Source.isPlaying;
@@ -137,7 +137,7 @@ public class AudioSourceBehaviour : MonoBehaviour {
         {
             if (AllowPlay)
             {
-                int index = Random.Range(0, Clips.Length - 1);
+                int index = Random.Range(0, Clips.Length);
                 Source.clip = Clips[index];
                 Source.Play();
                 Chrono = SoundCoolddown + Random.Range(0f, RandomDelayRange);

@@ -18,12 +18,12 @@ public class ChestOpenSound : MonoBehaviour {
 		{
 			AudioSource source = (AudioSource)Instantiate(SoundOpenChestPrefab);
 			source.transform.parent = this.transform;
-			SoundOpenChestPrefab = GetComponent<AudioSource>();
+			SoundOpenChestPrefab = source;
 			SourceCreated = true;
 		}
 		if(SourceCreated && !SoundOpenChestPrefab.isPlaying)
 		{
-			Destroy(SoundOpenChestPrefab);
+			Destroy(SoundOpenChestPrefab.gameObject);
 			Destroy(this);
 		}
 	}

@@ -93,9 +93,8 @@ public class PlayerSourceBehavior : MonoBehaviour
     {
         if (Chrono <= 0)
         {
-            // The upper bound is exclusive here, so LastIndexWalk is never picked in the repeating
-            // and plain-event random modes.
-            int index = Random.Range(FirstIndexWalk, LastIndexWalk);
+            // Adding 1 makes LastIndexWalk inclusive, as in the delayed random mode.
+            int index = Random.Range(FirstIndexWalk, LastIndexWalk+1);
             Source.clip = Clips[index];
             Source.Play();
         }
@@ -127,7 +126,7 @@ public class PlayerSourceBehavior : MonoBehaviour
     {
         if (!Source.isPlaying && AllowPlay)
         {
-            int index = Random.Range(FirstIndexWalk, LastIndexWalk);
+            int index = Random.Range(FirstIndexWalk, LastIndexWalk+1);
             Source.clip = Clips[index];
             Source.Play();
             AllowPlay = !Source.isPlaying;
@@ -187,8 +186,7 @@ public class PlayerSourceBehavior : MonoBehaviour
                         AllowPlay = !Source.isPlaying;
                         break;
                     case TypeOfRandom.Spell:
-                        // Without +1 this range excludes LastIndexSpell, unlike the other groups.
-                        index = Random.Range(FirstIndexSpell, LastIndexSpell);
+                        index = Random.Range(FirstIndexSpell, LastIndexSpell+1);
                         Source.clip = Clips[index];
                         Source.Play();
                         Chrono = SoundCoolddown + Random.Range(0f, RandomDelayRange+1);

@@ -227,14 +227,44 @@ public class PlayerTests : IDisposable
                 EngineHost.RunFrames(3);
                 Assert.Equal(jeu != AudioSourceBehaviour.PlayBehave.EventDelay, go.GetComponent<AudioSource>().isPlaying);
             }
+        // Au hasard, le dernier clip sort aussi
+        AudioSourceBehaviour hasard = new GameObject("Hasard", typeof(AudioSource)).AddComponent<AudioSourceBehaviour>();
+        hasard.Clips = clips;
+        hasard.ChoosingTrackBehavior = AudioSourceBehaviour.ChoosingTrackBehave.Random;
+        hasard.PlayingBehaviour = AudioSourceBehaviour.PlayBehave.Repeating;
+        var joues = new HashSet<string>();
+        for (int i = 0; i < 60; i++) { EngineHost.RunFrames(1); joues.Add(hasard.GetComponent<AudioSource>().clip.name); }
+        Assert.Contains("b", joues);
 
         GameObject declencheur = new GameObject("TriggerSound");
         declencheur.transform.position = joueur.transform.position;
         declencheur.AddComponent<SphereCollider>().isTrigger = true;
         declencheur.AddComponent<TriggerSound>().SoundPlayed = AudioClip.Create("porte", 44100, 1, 44100, false);
-        EngineHost.RunFrames(3);
+        // Un caillou entre aussi, sans erreur
+        GameObject caillou = new GameObject("Caillou", typeof(Rigidbody), typeof(SphereCollider));
+        caillou.GetComponent<Rigidbody>().isKinematic = true;
+        caillou.transform.position = joueur.transform.position;
+        var sortie = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(sortie);
+        try { EngineHost.RunFrames(3); } finally { Console.SetOut(console); }
+        Assert.DoesNotContain("Exception", sortie.ToString());
         Assert.Equal("porte", joueur.GetComponent<AudioSource>().clip.name);
         Assert.True(joueur.GetComponent<AudioSource>().isPlaying);
+
+        // La voix au hasard : le dernier sort (voix7) et, en mode répété, la dernière marche (voix10)
+        PlayerSourceBehavior voix = joueur.GetComponent<PlayerSourceBehavior>();
+        var dites = new HashSet<string>();
+        for (int i = 0; i < 16; i++)
+        {
+            if (i == 8) voix.PlayingBehaviour = PlayerSourceBehavior.PlayBehave.Repeating;
+            voix.Chrono = 0; voix.AllowPlay = true; voix.ChoosingRandom = PlayerSourceBehavior.TypeOfRandom.Spell;
+            EngineHost.RunFrames(2);
+            dites.Add(joueur.GetComponent<AudioSource>().clip.name);
+            joueur.GetComponent<AudioSource>().Stop();
+        }
+        Assert.Contains("voix7", dites);
+        Assert.Contains("voix10", dites);
     }
 
     static RPGStatAlteration Alteration(RPGStatType cible, int valeur, float duree)

@@ -142,12 +142,12 @@ public class WorldTests : IDisposable
         pose.GetComponent<Animator>().SetBool("EjectCoins", true);
         EngineHost.RunFrames(2);
         Assert.Equal("Ouvert", pose.GetComponent<Animator>().CurrentStateName);
-        AudioSource son = pose.GetComponentInChildren<AudioSource>();
-        Assert.True(son.isPlaying);
-        Assert.Null(pose.GetComponent<ChestOpenSound>());
-        // Les débris sont partis après leur temps (6 s au plus), le son reste
+        Assert.True(GameObject.Find("SonCoffre(Clone)").GetComponent<AudioSource>().isPlaying);
+        Assert.NotNull(pose.GetComponent<ChestOpenSound>());
+        // Les débris sont partis après leur temps (6 s au plus), le son fini aussi
         EngineHost.RunFrames(300);
-        Assert.Equal(1, pose.transform.childCount);
+        Assert.Equal(0, pose.transform.childCount);
+        Assert.Null(pose.GetComponent<ChestOpenSound>());
     }
 
     [Fact]
