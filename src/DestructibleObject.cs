@@ -18,12 +18,12 @@ public class DestructibleObject : NetworkBehaviour
             if (!haspop && GetComponent<CaracObjet>().m_fVie <= 0)
             {
                 GameObject chest = Instantiate(prefab);
+                // The chest copies the object's full transform and parent so it appears exactly in
+                // its place; it takes the parent first, so its local scale is the object's.
+                chest.transform.parent = transform.parent;
                 chest.transform.position = transform.position;
                 chest.transform.rotation = transform.rotation;
                 chest.transform.localScale = transform.localScale;
-                // The chest copies the object's full transform and parent so it appears exactly in
-                // its place.
-                chest.transform.parent = transform.parent;
 
                 // The chest is spawned before the object is destroyed, so every client receives
                 // it.

@@ -22,12 +22,12 @@ public class TowerSond : MonoBehaviour {
 
 			if (anim.GetBool(BoolName) && !hasBeenPlayed)
 			{
-				Instantiate(SoundSourcePrefab);
+				SoundSourcePrefab = Instantiate(SoundSourcePrefab);
 				hasBeenPlayed = true;
 			}
 			else if (!SoundSourcePrefab.isPlaying && hasBeenPlayed == true)
 			{
-				Destroy(SoundSourcePrefab);
+				Destroy(SoundSourcePrefab.gameObject);
 				Destroy(this);
 			}
 		}

@@ -44,8 +44,8 @@ public class terrainsculpter : MonoBehaviour {
 		MapWidth = m_TerData.heightmapWidth-1;
 		// World units per heightmap sample, e.g. a 600 wide terrain with 513 samples gives about
 		// 1.17.
-		m_fZReal = m_TerData.size.z / m_TerData.heightmapHeight;
-		m_fXReal = m_TerData.size.x / m_TerData.heightmapWidth;
+		m_fZReal = m_TerData.size.z / MapHeight;
+		m_fXReal = m_TerData.size.x / MapWidth;
 
 		float[,] heights = m_TerData.GetHeights(0,0,m_TerData.heightmapWidth, m_TerData.heightmapHeight);
 

@@ -198,7 +198,7 @@ public class WorldTests : IDisposable
         // La tour s'ouvre : son son joue, ses pierres tombent à la moitié de la chute
         Assert.Equal("Chute", anim.CurrentStateName);
         Assert.True(GameObject.Find("SonTour(Clone)").GetComponent<AudioSource>().isPlaying);
-        Assert.Null(tour.GetComponent<TowerSond>());
+        Assert.NotNull(tour.GetComponent<TowerSond>());
         Assert.True(Attendre(() => !pierre.isKinematic, 60));
         Assert.False(corps.GetComponent<BoxCollider>().enabled);
         Assert.NotNull(GameObject.Find("Fumee(Clone)"));
