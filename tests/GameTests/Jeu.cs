@@ -19,6 +19,7 @@ public sealed class Jeu : IDisposable
         NetworkInfo.bIsServer = false;
         MenuOptionScript.isPause = false;
         MovePlayerScript.OneButton = MovePlayerScript.ButtonInversed = false;
+        EnemyManager1.m_iRayTurn = EnemyManager1.m_iRayTiket = 0;
 
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
