@@ -22,7 +22,7 @@ public class AbovePlayerHealthBar : MonoBehaviour
     void Update()
     {
         GetComponent<RectTransform>().position = new Vector3(Player.position.x, Player.position.y + 10, Player.position.z);
-        GetComponent<RectTransform>().rotation = new Quaternion(0, 0, 0, 0);
+        GetComponent<RectTransform>().rotation = Quaternion.identity;
         // No guard here, so a max health of zero gives NaN or infinity.
         GetComponent<Image>().fillAmount = (float)Player.GetComponent<CaracObjet>().m_fVie / (float)Player.GetComponent<CaracObjet>().m_fVieMax;
 

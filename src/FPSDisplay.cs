@@ -12,7 +12,8 @@ public class FPSDisplay : NetworkBehaviour
 
     private void Start()
     {
-        // deltaTime is 0 here, so min and max start at infinity; max then stays infinity.
+        // The average starts from this frame's time, so min and max start at its rate.
+        deltaTime = Time.deltaTime;
         fpsmin = 1.0f / deltaTime;
         fpsmax = 1.0f / deltaTime;
     }

@@ -72,6 +72,8 @@ public class MovePlayerScript : NetworkBehaviour {
 
 
     private int nbColl;
+    // The hiding objects already taken off nbColl because their health reached 0.
+    private System.Collections.Generic.HashSet<Collider> m_pHideMorts = new System.Collections.Generic.HashSet<Collider>();
 
     public static bool OneButton;
     public static bool ButtonInversed;
@@ -154,9 +156,7 @@ public class MovePlayerScript : NetworkBehaviour {
     void Update ()
     {
 
-        // The trigger callbacks can drive the count below zero, for example when OnTriggerStay and
-        // OnTriggerExit both decrement for the same object. Clamping it keeps the ">= 10" test
-        // below meaningful.
+        // Clamping the count at zero keeps the ">= 10" test below meaningful.
         nbColl = nbColl < 0 ? 0 : nbColl;
 
 
@@ -298,7 +298,7 @@ public class MovePlayerScript : NetworkBehaviour {
 
 
 
-            // Once the third step is playing, the chain is set back to idle so the next click
+            // Once the third step is chained, the chain is set back to idle so the next click
             // starts again from step 0.
             if (Combo == 2 && CanAnim && IsAttacking)
             {
@@ -457,7 +457,8 @@ public class MovePlayerScript : NetworkBehaviour {
                         {
                             iSGoingToHit = true;
                             enemyTargeted = false;
-                            hit.collider.transform.GetComponent<Renderer>().material.shader = Shader.Find("Standard");
+                            if (hit.collider.transform.GetComponent<Renderer>() != null)
+                                hit.collider.transform.GetComponent<Renderer>().material.shader = Shader.Find("Standard");
                         }
 
 
@@ -638,13 +639,16 @@ public class MovePlayerScript : NetworkBehaviour {
 
 
 
-                        // Step 0 moves to 1 and step 2 wraps to 0. Step 1 is left unchanged by a
-                        // click.
+                        // Step 0 moves to 1, step 1 to 2 and step 2 wraps to 0.
                         switch (Combo)
                         {
 
                             case 0:
                                 Combo = 1;
+                                break;
+
+                            case 1:
+                                Combo = 2;
                                 break;
 
                             case 2:
@@ -675,9 +679,9 @@ public class MovePlayerScript : NetworkBehaviour {
               
 
 
-                // The hit is spawned once per clip, at 20% through. HasAttacked is cleared at the
-                // end of the clip, so the next loop can hit again.
-                if (animator.GetCurrentAnimatorStateInfo(HashId).normalizedTime >= 0.2f && !HasAttacked)
+                // The hit is spawned once per clip loop, at 20% through. HasAttacked is cleared at
+                // the start of each loop, so the next loop can hit again.
+                if (animator.GetCurrentAnimatorStateInfo(HashId).normalizedTime % 1 >= 0.2f && !HasAttacked)
                 {
                     Attack();
                     HasAttacked = true;
@@ -708,7 +712,7 @@ public class MovePlayerScript : NetworkBehaviour {
 
                 if (HasAttacked)
                 {
-                    if (animator.GetCurrentAnimatorStateInfo(HashId).normalizedTime >= 1)
+                    if (animator.GetCurrentAnimatorStateInfo(HashId).normalizedTime % 1 < 0.2f)
                     {
                         HasAttacked = false;
                     }
@@ -823,13 +827,13 @@ public class MovePlayerScript : NetworkBehaviour {
 
     }
     /// <summary>
-    /// Counts down for a hiding object whose health is 0 or less. This runs on every frame of
-    /// overlap, so the count can drop by more than one; Update clamps it.
+    /// Counts down once for a hiding object whose health is 0 or less; its exit then no longer
+    /// counts down.
     /// </summary>
     private void OnTriggerStay(Collider _col)
     {
 
-        if (_col.tag == "HideObject" && _col.GetComponentInParent<CaracObjet>().m_fVie <= 0)
+        if (_col.tag == "HideObject" && _col.GetComponentInParent<CaracObjet>().m_fVie <= 0 && m_pHideMorts.Add(_col))
         {
             nbColl -= 1;
         }
@@ -837,7 +841,7 @@ public class MovePlayerScript : NetworkBehaviour {
     }
     private void OnTriggerExit(Collider _col)
     {
-        if (_col.tag == "HideObject")
+        if (_col.tag == "HideObject" && !m_pHideMorts.Remove(_col))
         {
             nbColl -= 1;
         }

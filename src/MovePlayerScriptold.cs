@@ -436,8 +436,9 @@ public class MovePlayerScriptold : NetworkBehaviour {
 
 
     // hit keeps the last raycast result even on frames without a click, so a target clicked
-    // earlier is still chased here.
-    if (hit.transform.gameObject.layer == layerMask || hit.transform.gameObject.layer == layerdest)
+    // earlier is still chased here; before the first raycast, or once that target is gone, it has
+    // no transform.
+    if (hit.transform != null && (hit.transform.gameObject.layer == layerMask || hit.transform.gameObject.layer == layerdest))
         {
 
 
@@ -508,6 +509,15 @@ public class MovePlayerScriptold : NetworkBehaviour {
         if (Agent.remainingDistance <= 5f && iSGoingToHit)
         {
             animator.SetBool("isMoving", false);
+
+            // A target reached starts the chain with its first hit, as in the two-button scheme.
+            if (Combo == -1)
+            {
+                ready = true;
+                AnimationTime = 0;
+                Combo = 0;
+                Attack();
+            }
 
             if (ready)
             {
@@ -660,6 +670,8 @@ public class MovePlayerScriptold : NetworkBehaviour {
         }
         
 
+        // A target destroyed while chased is no longer chased.
+        iSGoingToHit = iSGoingToHit && hit.collider != null;
         if (iSGoingToHit)
         {
             TargetPosition = hit.collider.transform.position;

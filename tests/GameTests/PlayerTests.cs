@@ -77,11 +77,21 @@ public class PlayerTests : IDisposable
         GameObject joueur = Player_Network_Setup.PlayerLocal;
         // SpellPlayer reads MovePlayerScript, which this player does not have
         joueur.GetComponent<SpellPlayer>().enabled = false;
+        // Before any click its update runs to the end, where the idle time counts
+        EngineHost.RunFrames(3);
+        Assert.True(joueur.GetComponent<Animator>().GetFloat("IdleTime") > 0f);
 
         // It walks toward the point and stops 5 units short, where it would start a combo
         Clic(KeyCode.Mouse1, new Vector3(100f, 0f, 109f));
         EngineHost.RunFrames(300);
         Assert.Equal(5f, Distance(joueur, new Vector3(100f, 0f, 109f)), 0);
+
+        // One-button scheme: a left click on a target of layer 8 near it hits it
+        joueur.GetComponent<MovePlayerScriptold>().Mouse2But = false;
+        GameObject cible = Ennemi(joueur.transform.position + new Vector3(0f, 0f, 3f));
+        cible.layer = 8;
+        Clic(KeyCode.Mouse0, cible.transform.position + Vector3.up * 0.5f);
+        Assert.Equal(1, Nombre("MinoCaC(Clone)"));
     }
 
     [Fact]
@@ -102,6 +112,9 @@ public class PlayerTests : IDisposable
             bool bNouvelle = szEtat.StartsWith("Take") && !etapes.Contains(szEtat);
             if (bNouvelle)
                 etapes.Add(szEtat);
+            // The click in the second clip chains the third step, after which the chain starts again
+            if (bNouvelle && etapes.Count == 3)
+                Assert.Equal(0, joueur.GetComponent<MovePlayerScript>().Combo);
             Viser(ennemi.transform.position + Vector3.up * 0.5f);
             if (bNouvelle && etapes.Count < 3) Input.Press(KeyCode.Mouse0); else Input.Release(KeyCode.Mouse0);
             EngineHost.RunFrames(1);
@@ -112,6 +125,42 @@ public class PlayerTests : IDisposable
         Assert.Equal(iVie - 30, ennemi.GetComponent<CaracObjet>().m_fVie);
         Assert.True(Nombre("Sang(Clone)") >= 1);
         Assert.Equal(0, Nombre("MinoCaC(Clone)"));
+    }
+
+    // Runs the attack that a click on the enemy starts, with one click in its first clip at the point given,
+    // until the player is idle again; returns the clips played
+    static List<string> Combo(Animator anim, GameObject ennemi, Vector3 second)
+    {
+        Clic(KeyCode.Mouse0, ennemi.transform.position + Vector3.up * 0.5f);
+        var etapes = new List<string>();
+        for (int i = 0; i < 400 && !(etapes.Count > 0 && anim.CurrentStateName == "Idle"); i++)
+        {
+            bool bNouvelle = anim.CurrentStateName.StartsWith("Take") && !etapes.Contains(anim.CurrentStateName);
+            if (bNouvelle)
+                etapes.Add(anim.CurrentStateName);
+            Viser(second);
+            if (bNouvelle && etapes.Count == 1) Input.Press(KeyCode.Mouse0); else Input.Release(KeyCode.Mouse0);
+            EngineHost.RunFrames(1);
+        }
+        return etapes;
+    }
+
+    [Fact]
+    public void P3_SlowClipsHitOnceEachAndAClickOnTheGroundChainsToo()
+    {
+        m_jeu.JouerSeul();
+        GameObject joueur = Player_Network_Setup.PlayerLocal;
+        GameObject ennemi = Ennemi(new Vector3(100f, 0f, 106f));
+        int iVie = ennemi.GetComponent<CaracObjet>().m_fVie;
+        Animator anim = joueur.GetComponent<Animator>();
+        // Slower clips stay some frames past their end before the next one: still one hit per clip
+        anim.speed = 0.5f;
+        int iClips = Combo(anim, ennemi, ennemi.transform.position + Vector3.up * 0.5f).Count;
+        EngineHost.RunFrames(60);
+        Assert.Equal(iVie - 10 * iClips, ennemi.GetComponent<CaracObjet>().m_fVie);
+
+        anim.speed = 1f;
+        Assert.Contains("Take 001 1", Combo(anim, ennemi, new Vector3(97f, 0f, 103f)));
     }
 
     [Fact]
