@@ -44,8 +44,6 @@ public static class Launcher
     /// </summary>
     public static void Setup()
     {
-        // Enemies take their ray turns from zero, as in a new process
-        EnemyManager1.m_iRayTurn = EnemyManager1.m_iRayTiket = 0;
         string[] szLayers = { "player", "mechant", "Destructible", "TransparencibleObject" };
         for (int i = 0; i < szLayers.Length; i++)
             PhysicsHost.RegisterLayer(8 + i, szLayers[i]);
