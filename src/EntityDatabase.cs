@@ -36,9 +36,11 @@ public class EntityDatabase : ScriptableObject,
             // warn cet element est deja present
             return;
         }
-        // The index is the array length before adding, so indices are 0, 1, 2 until something is
-        // removed.
+        // The index starts at the array length before adding and skips any index still held, so
+        // indices are 0, 1, 2 until something is removed.
         obj.Index = Entities.Length;
+        while (E_IndexDB.ContainsKey(obj.Index))
+            obj.Index++;
         Entities = Entities.Add(obj);
         E_NameDB.Add(obj.name, obj);
         E_IndexDB.Add(obj.Index, obj);
@@ -49,8 +51,7 @@ public class EntityDatabase : ScriptableObject,
         {
             return;
         }
-        // Removing does not renumber the others, so after a removal a later Add can reuse an index
-        // that is still held and throw on the index table.
+        // Removing does not renumber the others; a later Add skips the indices they still hold.
         Entities = Entities.Remove(obj);
         E_NameDB.Remove(obj.name);
         E_IndexDB.Remove(obj.Index);

@@ -80,6 +80,8 @@ public class DatabaseTests : IDisposable
         db.Remove(db["Enemy Distance"]);
         Assert.Null(db["Enemy Distance"]);
         Assert.Equal(1, db.Length);
+        db.Add(new EntityObject("Boss", null, 0));
+        Assert.Same(db["Boss"], db[2]);
 
         var loaded = ScriptableObject.CreateInstance<EntityDatabase>();
         var boss = new EntityObject("Boss", null, 0) { Index = 4 };
