@@ -1,11 +1,11 @@
 /*
  * Builds server-side game objects from a named entity database entry and configures them before
  * network spawning. Each entry point looks up the entry and instantiates its prefab, then runs the
- * same sequence: set base values for every listed stat, link stats to one another, rebuild the
- * spell list from the spell database, then parent and spawn. The two CmdInstanciateEntity
- * overloads differ only in whether a patrol path is assigned. InstanciateEntity parents under the
- * given transform itself. LoadValue applies stats and spells to an existing object without
- * instantiating or spawning.
+ * same sequence: set base values for every listed stat, link stats to one another, fill vitals to
+ * their linked maximum, rebuild the spell list from the spell database, then parent and spawn. The
+ * two CmdInstanciateEntity overloads differ only in whether a patrol path is assigned.
+ * InstanciateEntity parents under the given transform itself. LoadValue applies stats and spells
+ * to an existing object without instantiating or spawning.
  */
 using System;
 using UnityEngine;
@@ -41,7 +41,7 @@ public class EntitySpawn : NetworkBehaviour
 		if (col)
 		{
 			// In the first pass every stat in the entry gets its base value before any link is
-			// made, and vitals call SetCurrentValueToMax only after their new base is set.
+			// made; vitals are set to their maximum after the links.
 			for (int i = 0; i < ennemyPrefab.serialattribute.Count; i++)
 			{
 				switch (ennemyPrefab.serialattribute[i].type)
@@ -57,7 +57,6 @@ public class EntitySpawn : NetworkBehaviour
 				case EntityObject.StatType.Vital:
 					RPGVital rets = col.CreateOrGetStat<RPGVital> (ennemyPrefab.serialattribute [i].rpgtype);
 					rets.StatBaseValue = ennemyPrefab.serialattribute [i].value;
-					rets.SetCurrentValueToMax ();
 					break;
 				}
 			}
@@ -90,6 +89,10 @@ public class EntitySpawn : NetworkBehaviour
 					break;
 				}
 			}
+			// Vitals fill up only once every link is made, so they start at their linked maximum.
+			for (int i = 0; i < ennemyPrefab.serialattribute.Count; i++)
+				if (ennemyPrefab.serialattribute[i].type == EntityObject.StatType.Vital)
+					col.GetStat<RPGVital> (ennemyPrefab.serialattribute [i].rpgtype).SetCurrentValueToMax ();
 		}
 
 		// The spell list is replaced, not merged: a new array sized to the entry's spell names
@@ -148,7 +151,6 @@ public class EntitySpawn : NetworkBehaviour
 					case EntityObject.StatType.Vital:
 						RPGVital rets = col.CreateOrGetStat<RPGVital> (ennemyPrefab.serialattribute [i].rpgtype);
 						rets.StatBaseValue = ennemyPrefab.serialattribute [i].value;
-						rets.SetCurrentValueToMax ();
 						break;
 				}
 			}
@@ -175,6 +177,9 @@ public class EntitySpawn : NetworkBehaviour
 						break;
 				}
 			}
+			for (int i = 0; i < ennemyPrefab.serialattribute.Count; i++)
+				if (ennemyPrefab.serialattribute[i].type == EntityObject.StatType.Vital)
+					col.GetStat<RPGVital> (ennemyPrefab.serialattribute [i].rpgtype).SetCurrentValueToMax ();
 		}
 
 		SpellContainer _s = obj.GetComponent<SpellContainer>();
@@ -226,7 +231,6 @@ public class EntitySpawn : NetworkBehaviour
 					case EntityObject.StatType.Vital:
 						RPGVital rets = col.CreateOrGetStat<RPGVital> (ennemyPrefab.serialattribute [i].rpgtype);
 						rets.StatBaseValue = ennemyPrefab.serialattribute [i].value;
-						rets.SetCurrentValueToMax ();
 						break;
 				}
 			}
@@ -253,6 +257,9 @@ public class EntitySpawn : NetworkBehaviour
 						break;
 				}
 			}
+			for (int i = 0; i < ennemyPrefab.serialattribute.Count; i++)
+				if (ennemyPrefab.serialattribute[i].type == EntityObject.StatType.Vital)
+					col.GetStat<RPGVital> (ennemyPrefab.serialattribute [i].rpgtype).SetCurrentValueToMax ();
 		}
 
 		SpellContainer _s = obj.GetComponent<SpellContainer>();
@@ -302,7 +309,6 @@ public class EntitySpawn : NetworkBehaviour
 					case EntityObject.StatType.Vital:
 						RPGVital rets = col.CreateOrGetStat<RPGVital> (ennemyPrefab.serialattribute [i].rpgtype);
 						rets.StatBaseValue = ennemyPrefab.serialattribute [i].value;
-						rets.SetCurrentValueToMax ();
 						break;
 				}
 			}
@@ -329,6 +335,9 @@ public class EntitySpawn : NetworkBehaviour
 						break;
 				}
 			}
+			for (int i = 0; i < ennemyPrefab.serialattribute.Count; i++)
+				if (ennemyPrefab.serialattribute[i].type == EntityObject.StatType.Vital)
+					col.GetStat<RPGVital> (ennemyPrefab.serialattribute [i].rpgtype).SetCurrentValueToMax ();
 		}
 
 		SpellContainer _s = obj.GetComponent<SpellContainer>();

@@ -62,8 +62,7 @@ public class IA1 : CaracObjet
 		m_iRayUse = EnemyManager1.m_iRayTiket;
 		++EnemyManager1.m_iRayTiket;
 		EnemyManager1.m_iRayTiket%=5;
-		// This code reads spells[0] elsewhere without a guard, so a container with no spells fails
-		// once a target is held.
+		// With no spells the enemy has no minimum range and stops at m_fStopDistance's default.
 		m_iLengthSpell = container.spells.Length;
 		m_fRecharge = new float[m_iLengthSpell];
 		// Layer 0 (bit value 1) plus the player layer, so level geometry can block the line of
@@ -117,7 +116,7 @@ public class IA1 : CaracObjet
 			
 			// If the target is inside the minimum range, the enemy heads for the point mirrored
 			// through itself, so it moves straight away from the target.
-			if( container.spells[0].minRange > m_fDistanceTarget )
+			if( m_iLengthSpell > 0 && container.spells[0].minRange > m_fDistanceTarget )
 			{
 				Vector3 V = m_Target.transform.position - transform.position;
 				m_pCompoNavSimul.setDestination(transform.position - V);
@@ -167,7 +166,7 @@ public class IA1 : CaracObjet
 		}
 		m_fDistanceTarget = Mathf.Abs((transform.position - m_Target.transform.position).magnitude - m_Target.GetComponent<SphereCollider>().radius);
 		
-		if( container.spells[0].minRange > m_fDistanceTarget )
+		if( m_iLengthSpell > 0 && container.spells[0].minRange > m_fDistanceTarget )
 		{
 			Vector3 V = m_Target.transform.position - transform.position;
 			m_pCompoNavSimul.setDestination(transform.position - V);

@@ -94,7 +94,7 @@ public class NavSimul : MonoBehaviour
 		else
 		{
 			// When the agent is off the mesh, both objects go back to the last position that was
-			// on the mesh.
+			// on the mesh, or to the start position (set by CorrectionPosition) before that.
 			transform.position = m_pCible.position = m_LastGoodPos;
 			m_Nav.Warp(m_LastGoodPos);
 		}
@@ -111,7 +111,7 @@ public class NavSimul : MonoBehaviour
 	}
 	public void CorrectionPosition()
 	{
-		m_holdPos = new Vector3(m_pCible.position.x, m_pTerrain.GetHeight((int)(m_pCible.position.x*m_fXModif),(int)(m_pCible.position.z*m_fZModif)), m_pCible.position.z);
+		m_LastGoodPos = m_holdPos = transform.position = new Vector3(m_pCible.position.x, m_pTerrain.GetHeight((int)(m_pCible.position.x*m_fXModif),(int)(m_pCible.position.z*m_fZModif)), m_pCible.position.z);
 		m_Nav.Warp(m_holdPos);
 	}
 }

@@ -112,7 +112,7 @@ public class EnemyTests : IDisposable
         SpellContainer sorts = existant.AddComponent<SpellContainer>();
         EntitySpawn.LoadValue(existant, "Lié");
         Assert.Equal(70, stats.GetStat<RPGVital>(RPGStatType.Health).StatValue);
-        Assert.Equal(50, stats.GetStat<RPGVital>(RPGStatType.Health).StatCurrentValue);
+        Assert.Equal(70, stats.GetStat<RPGVital>(RPGStatType.Health).StatCurrentValue);
         Assert.Same(CreateSpellDatabase.GetSpell(0), sorts.spells.Single());
         Assert.Null(existant.GetComponent<NetworkIdentity>());
     }
@@ -134,6 +134,16 @@ public class EnemyTests : IDisposable
         Vector3 p = ennemi.transform.position;
         EngineHost.RunFrames(60);
         Assert.True(Vector3.Distance(p, ennemi.transform.position) > 2.5f);
+    }
+
+    [Fact]
+    public void E2_AnEnemyWithNoSpellChasesThePlayer()
+    {
+        EntitySpawn.CmdInstanciateEntity("Enemy Distance", new Vector3(82f, 0f, 100f), Quaternion.identity, null, null);
+        IA1 ennemi = Tous<IA1>().Single();
+        ennemi.GetComponent<SpellContainer>().spells = new SpellObject[0];
+        EngineHost.RunFrames(300);
+        Assert.InRange(Distance(ennemi, Joueur), 5f, 7f);
     }
 
     [Fact]
@@ -273,6 +283,11 @@ public class EnemyTests : IDisposable
         IA1 autre = Ennemi(p.x + 0.2f, p.z);
         EngineHost.RunFrames(30);
         Assert.True(Distance(ennemi, autre) > 0.9f);
+
+        // Posé hors du terrain, il y reste au lieu de partir à l'origine
+        IA1 dehors = Ennemi(203f, 100f, Object.FindObjectOfType<PathPatrol>());
+        EngineHost.RunFrames(10);
+        Assert.Equal(203f, dehors.transform.position.x);
 
         // IAPlayer et PathPatrol posent leur navigateur et leur point sur le terrain relevé
         Terrain terrain = Object.FindObjectOfType<Terrain>();
