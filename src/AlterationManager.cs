@@ -166,13 +166,12 @@ public class AlterationManager : Stats
                 else
                 {
                     // Other effects add power times 1 - Willpower and stop at 1. With Willpower
-                    // 0.5, powers 1.4 and 0.8 give 0.7, then 1.5, which is capped to 1, and later
-                    // entries in the list are not visited that step.
+                    // 0.5, powers 1.4 and 0.8 give 0.7, then 1.5, which is capped to 1; later
+                    // entries in the list still count down that step.
                     this.Stats[i] += tmpwill * alt.power;
                     if (this.Stats[i]>= 1)
                     {
                         this.Stats[i] = 1;
-                        j = ListAlters[i].Count;
                     }
                 }
                 if (!alt.Update())

@@ -10,11 +10,11 @@ public class AlterationSpell : MonoBehaviour {
 	[SerializeField]
 	public List<RPGStat> Elements;
 	/// <summary>
-	/// Start replaces the list with an empty one, so any elements set in the Inspector are
-	/// discarded at startup.
+	/// Start makes an empty list only when none was set, so elements set in the Inspector stay.
 	/// </summary>
 	void Start () {
-		Elements=new List<RPGStat>();
+		if (Elements == null)
+			Elements=new List<RPGStat>();
 	}
 	
 	// Update is called once per frame

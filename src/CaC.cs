@@ -13,7 +13,8 @@ public class CaC : SpellsScript {
         {
             if (Target != null)
             {
-				Target.GetComponent<CaracObjet>().saigner();
+				if (Target.GetComponent<CaracObjet>())
+					Target.GetComponent<CaracObjet>().saigner();
 				if(Target.tag == "Enemy" && !isWall)
                 	Target.GetComponent<Animator>().SetInteger("RandTakeDamages", Random.Range(0, 2));
 				else if (Target.tag == "Player")

@@ -31,7 +31,7 @@ public class SpellTourbilol : SpellsScript
     
     public override void EntityEnter(GameObject Target)
     {
-        if ((Target.layer & m_iIgnoreLayer) != 0 && Target.layer != gameObject.layer) return;
+        if (((1 << Target.layer) & m_iIgnoreLayer) != 0 && Target.layer != gameObject.layer) return;
 
         var entity = Target.GetComponent<CaracObjet>();
         if (entity != null)
@@ -136,6 +136,7 @@ public class SpellTourbilol : SpellsScript
 
     }
 
+    [Command]
     public void CmdInstanciate(GameObject spell, Vector3 pos, Quaternion rot, string _playername)
     {
         GameObject _object = GameObject.Find(_playername);

@@ -71,9 +71,9 @@ public abstract class SpellsScript : NetworkBehaviour, ISPell
 
         tempo.spellStat.power.StatBaseValue = spellStat.power.StatValue + other.spellStat.power.StatValue;
 
-        // Alterations start from the other spell's set; ones on the same target are stacked by
-        // adding duration and value, and the rest are appended.
-        tempo.spellStat.Alterations = other.spellStat.Alterations;
+        // Alterations start from a copy of the other spell's set; ones on the same target are
+        // stacked by adding duration and value into a new alteration, and the rest are appended.
+        tempo.spellStat.Alterations = (RPGStatAlteration[])other.spellStat.Alterations.Clone();
         List<RPGStatAlteration> lstaddAlter = new List<RPGStatAlteration>();
 
         for (int i = 0; i < spellStat.Alterations.Length; i++)
@@ -81,6 +81,7 @@ public abstract class SpellsScript : NetworkBehaviour, ISPell
             RPGStatAlteration temp = Array.Find(tempo.spellStat.Alterations, x => x.target == spellStat.Alterations[i].target);
             if (temp != null)
             {
+                temp = tempo.spellStat.Alterations[Array.IndexOf(tempo.spellStat.Alterations, temp)] = new RPGStatAlteration { target = temp.target, Duration = temp.Duration, alterationvalue = new RPGStatModifiable(temp.alterationvalue.StatValue) };
                 temp.Duration += spellStat.Alterations[i].Duration;
                 temp.alterationvalue.StatBaseValue += spellStat.Alterations[i].alterationvalue.StatValue;
             }
@@ -112,7 +113,7 @@ public abstract class SpellsScript : NetworkBehaviour, ISPell
         }
 
         // Bonuses are merged by the same rules as alterations.
-        tempo.spellStat.Bonus = other.spellStat.Bonus;
+        tempo.spellStat.Bonus = (RPGStatAlteration[])other.spellStat.Bonus.Clone();
         List<RPGStatAlteration> lstaddBonus = new List<RPGStatAlteration>();
 
         for (int i = 0; i < spellStat.Bonus.Length; i++)
@@ -120,6 +121,7 @@ public abstract class SpellsScript : NetworkBehaviour, ISPell
             RPGStatAlteration temp = Array.Find(tempo.spellStat.Bonus, x => x.target == spellStat.Bonus[i].target);
             if (temp != null)
             {
+                temp = tempo.spellStat.Bonus[Array.IndexOf(tempo.spellStat.Bonus, temp)] = new RPGStatAlteration { target = temp.target, Duration = temp.Duration, alterationvalue = new RPGStatModifiable(temp.alterationvalue.StatValue) };
                 temp.Duration += spellStat.Bonus[i].Duration;
                 temp.alterationvalue.StatBaseValue += spellStat.Bonus[i].alterationvalue.StatValue;
             }
@@ -234,14 +236,15 @@ public abstract class SpellsScript : NetworkBehaviour, ISPell
             // ElemsAtt is filled in the order of the spell stat enum, and the collection functions
             // receive it in that order.
             for (int i = 0; i < lesParams.Length; i += 1)
-                ElemsAtt[i] = otherCollec.GetStat<RPGStatModifiable>(lesParams[i]);
+                ElemsAtt[i] = otherCollec != null ? otherCollec.GetStat<RPGStatModifiable>(lesParams[i]) : null;
 
-            for (int i = 0; i < spellStat.Bonus.Length; i++)
+            for (int i = 0; collec != null && i < spellStat.Bonus.Length; i++)
             {
                 AddOrResetAlteration(spellStat.Bonus[i]);
             }
             // Cost is read after spellStat.Init so it reflects the caster's stats.
-            collec.ConsumeMana(Cost);
+            if (collec != null)
+                collec.ConsumeMana(Cost);
         }
     }
     private void Update()

@@ -76,7 +76,8 @@ public class WhereSpell : MonoBehaviour
                     GetComponentInParent<SpellPlayer>().hit.point.z + 8 * Mathf.Sin(Theta)));
             }
         }
-        else if (!spelllaunched[0] && !spelllaunched[1] && !spelllaunched[2] && !spelllaunched[3])
+        // Off whenever no slot with a circle is aimed in range.
+        else if (!(spelllaunched[0] && GetComponentInParent<SpellPlayer>().isInRange[0]) && !(spelllaunched[2] && GetComponentInParent<SpellPlayer>().isInRange[2]))
         {
             linerend.enabled = false;
         }

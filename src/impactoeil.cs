@@ -65,10 +65,10 @@ public class impactoeil : SpellsScript {
 		vLookRotation.Normalize();
 
 		// Yaws about the parent's up axis expressed locally, at up to 360 degrees per second
-		// scaled by the forward component.
-		transform.Rotate(vLookRotation       ,m_fTurnSpeed*Time.deltaTime*-localDestDir.z);
-		// Rolls by how much the local up lines up with the goal direction.
-		transform.Rotate(Vector3.forward      ,m_fTurnSpeed*Time.deltaTime*(transform.up.x*forward.x+transform.up.y*forward.y + transform.up.z*forward.z));
+		// scaled by the sideways component.
+		transform.Rotate(vLookRotation       ,m_fTurnSpeed*Time.deltaTime*localDestDir.x);
+		// Pitches toward the goal by how much the local up lines up with the goal direction.
+		transform.Rotate(Vector3.right      ,-m_fTurnSpeed*Time.deltaTime*(transform.up.x*forward.x+transform.up.y*forward.y + transform.up.z*forward.z));
 		
 	}
 

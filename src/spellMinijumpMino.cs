@@ -222,6 +222,7 @@ public class spellMinijumpMino : SpellsScript
     [ClientRpc]
     public void RpcJumpCase2(string _playername, Vector3 _position){
         GameObject Player = GameObject.Find(_playername);
+        Player.transform.position = _position;
 
         CaracObjet CaracTireur = Player.GetComponent<CaracObjet>();
 
@@ -232,8 +233,6 @@ public class spellMinijumpMino : SpellsScript
         CaracTireur.m_pCompoNavSimul.ResetPosition();
         CaracTireur.m_pCompoNavSimul.setDestination(Player.transform.position);
 
-        
-        Player.transform.position = _position;
     }
 
     [ClientRpc]

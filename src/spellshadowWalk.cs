@@ -44,22 +44,21 @@ public class spellshadowWalk : SpellsScript
         float max = 0;
 
         // Tries four directions 90 degrees apart, starting from the direction toward the caster
-        // rotated a quarter turn. Each one is probed 30 units out on the NavMesh.
+        // rotated a quarter turn. Each one is probed 30 units out on the NavMesh; where the mesh
+        // reaches that far the ray stops at its end.
         for (int i = 0; i < 4; i++)
         {
             changement = new Vector3(-changement.z, changement.y, changement.x);
-            if (NavMesh.Raycast(transform.position, transform.position + changement, out Destination, NavMesh.AllAreas))
-            {
-                float distance = (Destination.position - transform.position).magnitude;
+            NavMesh.Raycast(transform.position, transform.position + changement, out Destination, NavMesh.AllAreas);
+            float distance = (Destination.position - transform.position).magnitude;
 
-                // Keeps the farthest hit that is more than m_fRange + 2 away. If none qualifies,
-                // m_Destination stays zero and phase 0 ends the spell.
-                if (distance > m_fRange + 2 && distance > max)
-                {
-                    // Backs the exit point off by 2 units from where the NavMesh ray stopped.
-                    m_Destination = Destination.position - changement.normalized * 2;
-                    max = distance;
-                }
+            // Keeps the farthest stop that is more than m_fRange + 2 away. If none qualifies,
+            // m_Destination stays zero and phase 0 ends the spell.
+            if (distance > m_fRange + 2 && distance > max)
+            {
+                // Backs the exit point off by 2 units from where the NavMesh ray stopped.
+                m_Destination = Destination.position - changement.normalized * 2;
+                max = distance;
             }
         }
 

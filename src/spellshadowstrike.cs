@@ -8,6 +8,7 @@ public class spellshadowstrike : SpellsScript
     Vector3 m_Speed;
     float m_fTime;
     RaycastHit m_Hit;
+    Vector3 m_TargetPos;
 
     public float m_fSpeed = 5;
 
@@ -33,6 +34,7 @@ public class spellshadowstrike : SpellsScript
         m_RigidBody = m_pTireur.GetComponent<Rigidbody>();
         m_RigidBody.velocity = Vector3.zero;
         m_pTireur.GetComponent<SphereCollider>().enabled = false;
+        m_TargetPos = transform.position;
         transform.position = m_pTireur.transform.position + new Vector3(0,0.1f,0);
         m_iSolLayer = 1;
 
@@ -54,9 +56,9 @@ public class spellshadowstrike : SpellsScript
                 }
                 break;
             case 1:
-                // This works out to -forward * 4. The marker travels backward along its own
-                // forward axis, flattened onto the horizontal plane.
-                m_Speed = transform.position - transform.forward * 4 - transform.position;
+                // The marker travels toward the point the spell was cast at, flattened onto the
+                // horizontal plane.
+                m_Speed = m_TargetPos - transform.forward * 4 - transform.position;
                 m_Speed.y = 0;
                 m_Speed.Normalize();
                 transform.position += m_Speed * m_fSpeed * Time.deltaTime;
@@ -67,10 +69,9 @@ public class spellshadowstrike : SpellsScript
                 // value is not checked.
                 Physics.Raycast(transform.position + Vector3.up * 5, Vector3.down, out m_Hit, 10, m_iSolLayer);
                 transform.position = m_Hit.point + Vector3.up * 0.1f;
-                Vector3 distance = transform.position - transform.forward*4 - transform.position;
+                Vector3 distance = m_TargetPos - transform.forward*4 - transform.position;
 
-                // Both vectors point the same way, so this test only passes when one of them is
-                // zero.
+                // The way left turns against the way taken once the marker passes the cast point.
                 if (distance.x * m_Speed.x + distance.z * m_Speed.z <= 0)
                 {
                     Physics.Raycast(transform.position + Vector3.up*6 - transform.forward*4, Vector3.down, out m_Hit, 12, m_iSolLayer);

@@ -44,7 +44,7 @@ public class spelltourbilol : SpellsScript
     {
         // m_pCaracTireur is dereferenced before m_pTireur is null-checked, so the caster's
         // component must outlive the spell.
-        if (!m_pCaracTireur.m_bCanalisation || m_pTireur == null)
+        if (!m_pCaracTireur.m_bCanalisation || m_pTireur == null || m_fLifeTime <= 0)
         {
             TriggerEndSpell();
             return;

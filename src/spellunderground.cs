@@ -18,6 +18,7 @@ public class spellunderground : SpellsScript
     private float m_fPoussiereTiming;
     private int m_iSolLayer = 3;
     private RaycastHit m_Hit;
+    private Vector3 m_TargetPos;
 
     public override void EntityEnter(GameObject _Target)
     {
@@ -33,6 +34,7 @@ public class spellunderground : SpellsScript
         m_pTireur.GetComponent<CaracObjet>().m_bTechniqueControl = true;
         m_RigidBody = m_pTireur.GetComponent<Rigidbody>();
         m_RigidBody.velocity = Vector3.zero;
+        m_TargetPos = transform.position;
         transform.position = m_pTireur.transform.position + new Vector3(0f, 0.1f, 0);
         // Ground raycasts use mask 1 here, overriding the field's default of 3.
         m_iSolLayer = 1;
@@ -64,8 +66,8 @@ public class spellunderground : SpellsScript
                 }
                 break;
             case 1:
-                // Reduces to -transform.forward, flattened and normalised: the travel direction.
-                m_Speed = transform.position - transform.forward * 4 - transform.position;
+                // Toward the point the spell was cast at, flattened and normalised: the travel direction.
+                m_Speed = m_TargetPos - transform.forward * 4 - transform.position;
                 m_Speed.y = 0f;
                 m_Speed.Normalize();
 
@@ -77,7 +79,7 @@ public class spellunderground : SpellsScript
                 transform.position = (m_Hit.point) + Vector3.up * 0.1f;
 
 
-                Vector3 tmp = transform.position - transform.forward * 4 - transform.position;
+                Vector3 tmp = m_TargetPos - transform.forward * 4 - transform.position;
 
                 // Quand le collider va à l'encontre de son propre déplacement, on le place à sa position définitive et on arrête l'action
                 if (tmp.x * m_Speed.x + tmp.z * m_Speed.z <= 0)

@@ -77,6 +77,56 @@ public class SpellTests : IDisposable
         Pres(J.transform.position + new Vector3(0, 3, 1) + J.transform.forward, s.transform.position);
         Frames(0.5f);
         Assert.True(s == null);
+
+        // A body with stats but no CaracObjet loses health too
+        GameObject b = new GameObject("Borne");
+        b.layer = 10;
+        b.transform.position = J.transform.position + new Vector3(0, 3, 2);
+        b.AddComponent<SphereCollider>();
+        RPGVital vie = b.AddComponent<RPGDefaultStats>().GetStat<RPGVital>(RPGStatType.Health);
+        Lancer<CaC>("MinoCaC");
+        Frames(0.1f);
+        Assert.True(vie.StatCurrentValue < 100);
+    }
+
+    [Fact]
+    public void Fusion_LeavesTheOtherSpellsAlterationsAndBonusesAsTheyWere()
+    {
+        SpellsScript a = Lancer<CaC>("MinoCaC"), b = Lancer<Spell1>("Spell1");
+        foreach (SpellsScript x in new[] { a, b })
+        {
+            x.spellStat = new RPGStatSpell(10);
+            x.spellStat.Alterations = new[] { new RPGStatAlteration { target = RPGStatType.MoveSpeed, Duration = 1f } };
+            x.spellStat.Bonus = new[] { new RPGStatAlteration { target = RPGStatType.AttSpeed, Duration = 1f } };
+        }
+        a.Fusion(b);
+        Assert.Equal(1f, b.spellStat.Alterations[0].Duration);
+        Assert.Equal(1f, b.spellStat.Bonus[0].Duration);
+    }
+
+    [Fact]
+    public void WhereSpell_HidesItsCircleWhenTheAimLeavesTheRange()
+    {
+        LineRenderer l = J.GetComponentInChildren<WhereSpell>().GetComponent<LineRenderer>();
+        Input.mousePosition = Camera.main.WorldToScreenPoint(J.transform.position + new Vector3(0, 0, 5));
+        Input.Press(KeyCode.Alpha1);
+        EngineHost.RunFrames(2);
+        Assert.True(l.enabled);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(J.transform.position + new Vector3(0, 0, 90));
+        EngineHost.RunFrames(2);
+        Input.Release(KeyCode.Alpha1);
+        Assert.False(l.enabled);
+    }
+
+    [Fact]
+    public void AlterationManager_EffectsPastTheCapStillExpire()
+    {
+        EntityManager em = new GameObject("Entite").AddComponent<EntityManager>();
+        EngineHost.RunFrames(1);
+        em.AddAlter(AlterationManager.AlterType.Root, 0.5f, 2f, 1, 0);
+        em.AddAlter(AlterationManager.AlterType.Root, 0.2f, 0.8f, 2, 0);
+        Frames(0.6f);
+        Assert.Equal(0f, em.Root);
     }
 
     [Theory]
@@ -250,10 +300,10 @@ public class SpellTests : IDisposable
     }
 
     [Theory]
-    [InlineData("impactoeil", 0f, 0f)]
+    [InlineData("impactoeil", 0f, 1f)]
     [InlineData("impactoeil1", 90f, 1f)]
-    [InlineData("oeil", 0f, 0f)]
-    public void Eyes_OutOfSightTurnAgainstTheirParentsForward(string nom, float lacet, float cosinus)
+    [InlineData("oeil", 0f, 1f)]
+    public void Eyes_OutOfSightTurnToTheirParentsForward(string nom, float lacet, float cosinus)
     {
         // An eye sits beside its owner, who faces +z.
         SpellsScript s = Lancer<SpellsScript>(nom, J.transform.position + Vector3.right * 2, Quaternion.Euler(0, lacet, 0));
@@ -261,6 +311,19 @@ public class SpellTests : IDisposable
         if (s is oeil) ((oeil)s).m_pParent = J.transform;
         Frames(1f);
         Assert.Equal(cosinus, Mathf.Abs(Vector3.Dot(s.transform.forward, J.transform.forward)), 1);
+    }
+
+    [Fact]
+    public void oeil_InFrontTurnsToItsOwnersTarget()
+    {
+        C.m_Target = E.GetComponent<CaracObjet>();
+        Vector3 p = J.transform.position + new Vector3(2, 0, 2);
+        oeil s = Lancer<oeil>("oeil", p, Quaternion.identity);
+        s.transform.parent = J.transform;
+        s.m_pParent = J.transform;
+        Frames(1f);
+        Vector3 d = E.transform.position - s.transform.position;
+        Assert.True(Vector3.Dot(s.transform.forward, d.normalized) > 0.99f, s.transform.forward + " " + d);
     }
 
     [Fact]
@@ -437,26 +500,30 @@ public class SpellTests : IDisposable
     [Fact]
     public void spellshadowstrike_SinksItsCasterAndBringsItBack()
     {
-        spellshadowstrike s = LancerIA<spellshadowstrike>("spellshadowstrike", J.transform.position + Vector3.forward * 5);
+        Vector3 p = J.transform.position + Vector3.forward * 5;
+        spellshadowstrike s = LancerIA<spellshadowstrike>("spellshadowstrike", p);
         Frames(0.5f);
         Assert.True(J.transform.position.y < -0.5f);
         Assert.False(J.GetComponent<SphereCollider>().enabled);
-        Frames(1.5f);
+        Frames(2.5f);
         Assert.True(s == null);
+        // Out where it was cast
+        Pres(p, Vector3.Scale(J.transform.position, new Vector3(1f, 0f, 1f)), 0.6f);
         Assert.True(J.transform.position.y > -0.1f);
         Assert.True(J.GetComponent<SphereCollider>().enabled);
         Assert.False(C.m_bTechniqueControl);
     }
 
     [Fact]
-    public void spellshadowWalk_TravelsUnderTheGroundToTheFarthestEdge()
+    public void spellshadowWalk_TravelsUnderTheGroundToTheFarthestStop()
     {
         spellshadowWalk s = LancerIA<spellshadowWalk>("spellshadowWalk", new Vector3(100, 0, 180));
         Frames(1.1f);
         Assert.True(J.transform.position.y < -900f);
         Frames(21f);
         Assert.True(s == null);
-        Pres(new Vector3(100, J.transform.position.y, 198), J.transform.position, 0.5f);
+        // The mesh reaches 30 units east (open), only 20 north (edge)
+        Pres(new Vector3(128, J.transform.position.y, 180), J.transform.position, 0.5f);
         Assert.False(C.m_bTechniqueControl);
     }
 
@@ -468,10 +535,10 @@ public class SpellTests : IDisposable
         Frames(0.1f);
         Assert.NotNull(GameObject.Find("Effet(Clone)"));
         bool bCache = false;
-        for (int i = 0; i < 84; i++) { EngineHost.RunFrames(1); bCache |= J.transform.position.y < -900f; }
+        for (int i = 0; i < 144; i++) { EngineHost.RunFrames(1); bCache |= J.transform.position.y < -900f; }
         Assert.True(bCache);
-        // Out where it went in, turned toward its exit mark
-        Pres(p, Vector3.Scale(J.transform.position, new Vector3(1f, 0f, 1f)), 0.6f);
+        // Out where it was cast, turned toward its exit mark
+        Pres(p + Vector3.forward * 5, Vector3.Scale(J.transform.position, new Vector3(1f, 0f, 1f)), 0.6f);
         Assert.True(C.m_bTechniqueControl);
         Frames(0.6f);
         Assert.True(s == null);
