@@ -23,11 +23,11 @@ public class AttackTest : MonoBehaviour {
 				CaracObjet tmp = EnemyManager1.m_pListFound[k];
 				while (tmp != null)
 				{
-					float computeSolution = transform.position.x-tmp.transform.position.x;
-					float computeSolution_1 = transform.position.z-tmp.transform.position.z;
+					float distX = transform.position.x-tmp.transform.position.x;
+					float distZ = transform.position.z-tmp.transform.position.z;
 					// The test uses squared distance, so 6.0 means a radius of about 2.45 units on
 					// the x/z plane.
-					if (computeSolution * computeSolution + computeSolution_1 * computeSolution_1 <= 6.0f)
+					if (distX * distX + distZ * distZ <= 6.0f)
 					{
 					}
 					tmp = tmp.m_pIANext;

@@ -104,9 +104,9 @@ public class Creator : NetworkBehaviour {
 												// never used as a divisor.
 												int CarreMax = (int)(Mathf.Sqrt (m_ObjectModel.Length));
 												for (int cpt = 0; cpt < m_ObjectModel.Length; ++cpt) {
-														Vector3 computeSolution = transform.position;
-														computeSolution += new Vector3 ((cpt % CarreMax) * -1.0f, 0, (cpt / CarreMax) * -1.0f);
-														pop (m_ObjectModel [cpt], computeSolution, transform.rotation);
+														Vector3 pos = transform.position;
+														pos += new Vector3 ((cpt % CarreMax) * -1.0f, 0, (cpt / CarreMax) * -1.0f);
+														pop (m_ObjectModel [cpt], pos, transform.rotation);
 												}
 												// Jumps the index so the loop next tests only the
 												// last slot of m_pPlayer.
@@ -125,10 +125,10 @@ public class Creator : NetworkBehaviour {
 						if (m_iMaxCreation > 0) {
 								int CarreMax = (int)(Mathf.Sqrt (m_ObjectModel.Length));
 								for (int cpt = 0; cpt < m_ObjectModel.Length; ++cpt) {
-										Vector3 computeSolution = transform.position;
-										computeSolution += new Vector3 ((cpt % CarreMax) * -1.0f, 0, (cpt / CarreMax) * -1.0f);
+										Vector3 pos = transform.position;
+										pos += new Vector3 ((cpt % CarreMax) * -1.0f, 0, (cpt / CarreMax) * -1.0f);
 							
-										pop (m_ObjectModel [cpt], computeSolution, transform.rotation);
+										pop (m_ObjectModel [cpt], pos, transform.rotation);
 								}
 								Networkm_iMaxCreation = m_iMaxCreation - 1;
 						}
