@@ -403,42 +403,39 @@ public class CaracObjet : NetworkBehaviour
 			writer.Write(clientMouvSpeed);
 			return true;
 		}
-		bool _0 = false;
+		bool _maskWritten = false;
 		if (((base.syncVarDirtyBits & 1u) != 0u))
 		{
-			bool _dirty = _0;
-			if (_dirty == false)
+			if (_maskWritten == false)
 			{
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
-				_0 = true;
+				_maskWritten = true;
 			}
 			writer.WritePackedUInt32((uint)clientHealth);
 		}
 		if (((base.syncVarDirtyBits & 2u) != 0u))
 		{
-			bool _dirty = _0;
-			if (_dirty == false)
+			if (_maskWritten == false)
 			{
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
-				_0 = true;
+				_maskWritten = true;
 			}
 			writer.WritePackedUInt32((uint)clientHealthMax);
 		}
 		if (((base.syncVarDirtyBits & 4u) != 0u))
 		{
-			bool _dirty = _0;
-			if (_dirty == false)
+			if (_maskWritten == false)
 			{
 				writer.WritePackedUInt32(base.syncVarDirtyBits);
-				_0 = true;
+				_maskWritten = true;
 			}
 			writer.Write(clientMouvSpeed);
 		}
-		if (_0 == false)
+		if (_maskWritten == false)
 		{
 			writer.WritePackedUInt32(base.syncVarDirtyBits);
 		}
-		return _0;
+		return _maskWritten;
 	}
 	/// <summary>
 	/// Must read in exactly the order OnSerialize writes: the initial state reads all three fields,
@@ -453,16 +450,16 @@ public class CaracObjet : NetworkBehaviour
 			clientMouvSpeed = reader.ReadSingle();
 			return;
 		}
-		var _0 = (int)reader.ReadPackedUInt32();
-		if ((((int)(_0) & 1)) != 0)
+		var _dirtyMask = (int)reader.ReadPackedUInt32();
+		if ((((int)(_dirtyMask) & 1)) != 0)
 		{
 			clientHealth = (int)reader.ReadPackedUInt32();
 		}
-		if ((((int)(_0) & 2)) != 0)
+		if ((((int)(_dirtyMask) & 2)) != 0)
 		{
 			clientHealthMax = (int)reader.ReadPackedUInt32();
 		}
-		if ((((int)(_0) & 4)) != 0)
+		if ((((int)(_dirtyMask) & 4)) != 0)
 		{
 			clientMouvSpeed = reader.ReadSingle();
 		}

@@ -164,19 +164,18 @@ public class Creator : NetworkBehaviour {
 			writer.WritePackedUInt32 ((uint)m_iMaxCreation);
 			return true;
 		}
-		bool _0 = false;
+		bool _maskWritten = false;
 		if (((base.syncVarDirtyBits & 1u) != 0u)) {
-			bool _dirty = _0;
-			if (_dirty == false) {
+			if (_maskWritten == false) {
 				writer.WritePackedUInt32 (base.syncVarDirtyBits);
-				_0 = true;
+				_maskWritten = true;
 			}
 			writer.WritePackedUInt32 ((uint)m_iMaxCreation);
 		}
-		if (_0 == false) {
+		if (_maskWritten == false) {
 			writer.WritePackedUInt32 (base.syncVarDirtyBits);
 		}
-		return _0;
+		return _maskWritten;
 	}
 	public override void OnDeserialize (NetworkReader reader, bool initialState)
 	{
@@ -184,8 +183,8 @@ public class Creator : NetworkBehaviour {
 			m_iMaxCreation = (int)reader.ReadPackedUInt32 ();
 			return;
 		}
-		var _0 = (int)reader.ReadPackedUInt32 ();
-		if ((((int)(_0) & 1)) != 0) {
+		var _dirtyMask = (int)reader.ReadPackedUInt32 ();
+		if ((((int)(_dirtyMask) & 1)) != 0) {
 			m_iMaxCreation = (int)reader.ReadPackedUInt32 ();
 		}
 	}
