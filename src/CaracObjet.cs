@@ -451,15 +451,15 @@ public class CaracObjet : NetworkBehaviour
 			return;
 		}
 		var _dirtyMask = (int)reader.ReadPackedUInt32();
-		if ((((int)(_dirtyMask) & 1)) != 0)
+		if (((_dirtyMask & 1)) != 0)
 		{
 			clientHealth = (int)reader.ReadPackedUInt32();
 		}
-		if ((((int)(_dirtyMask) & 2)) != 0)
+		if (((_dirtyMask & 2)) != 0)
 		{
 			clientHealthMax = (int)reader.ReadPackedUInt32();
 		}
-		if ((((int)(_dirtyMask) & 4)) != 0)
+		if (((_dirtyMask & 4)) != 0)
 		{
 			clientMouvSpeed = reader.ReadSingle();
 		}

@@ -184,7 +184,7 @@ public class Creator : NetworkBehaviour {
 			return;
 		}
 		var _dirtyMask = (int)reader.ReadPackedUInt32 ();
-		if ((((int)(_dirtyMask) & 1)) != 0) {
+		if (((_dirtyMask & 1)) != 0) {
 			m_iMaxCreation = (int)reader.ReadPackedUInt32 ();
 		}
 	}

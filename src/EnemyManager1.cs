@@ -106,8 +106,8 @@ public class EnemyManager1 : MonoBehaviour
 			Pos   = m_pPlayer[i].transform.position;
 			// Casts before dividing, so negative sums truncate toward zero and cell 0 also catches
 			// slightly negative values.
-			iPosX = (int)(Pos.x + m_fPosXRectif) / (int)m_iSizecarrex;
-			iPosZ = (int)(Pos.z + m_fPosZRectif) / (int)m_iSizecarrez;
+			iPosX = (int)(Pos.x + m_fPosXRectif) / m_iSizecarrex;
+			iPosZ = (int)(Pos.z + m_fPosZRectif) / m_iSizecarrez;
 			iCase = iPosZ * m_iNcarrex + iPosX;
 			m_iBalise[i*4]   = iCase;
 			m_iBalise[i*4+1] = iCase + 1;
