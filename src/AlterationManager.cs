@@ -159,7 +159,7 @@ public class AlterationManager : Stats
                 Alteration alt = ListAlters[i][j];
                 // Dot and Poison add power scaled by the element multiplier, with no cap: two fire
                 // dots of power 10 against a fire resistance of 0.2 total 16.
-                if (i == 0 || i == 1) //if dot affected
+                if (i == (int)AlterType.Dot || i == (int)AlterType.Poison) //if dot affected
                 {
                     this.Stats[i] += alt.power * ResElem(alt.Element);
                 }
