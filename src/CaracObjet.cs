@@ -302,10 +302,10 @@ public class CaracObjet : NetworkBehaviour
 		{
 			if (m_Sang != null)
 			{
-				var xx = Instantiate(m_Sang, transform.position + new Vector3(0, 2.0f, 0), Quaternion.identity) as GameObject;
+				var sang = Instantiate(m_Sang, transform.position + new Vector3(0, 2.0f, 0), Quaternion.identity) as GameObject;
 				
 				m_fBloodTime = 0.2f;
-				NetworkServer.Spawn(xx);
+				NetworkServer.Spawn(sang);
 			}
 		}
 	}

@@ -52,9 +52,9 @@ public class Creator : NetworkBehaviour {
 		m_iIgnoreLayer = ~LayerMask.GetMask(new string[] {m_szLayerName});
 		// An empty name skips the lookup and leaves futurparent null.
 		if (NameParentGO.Length > 0) {
-			GameObject ted = GameObject.Find(NameParentGO);
-			if(ted)       
-				futurparent = ted.gameObject;
+			GameObject parent = GameObject.Find(NameParentGO);
+			if(parent)       
+				futurparent = parent.gameObject;
 		}
 	}
 
