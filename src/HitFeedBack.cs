@@ -40,7 +40,6 @@ public class HitFeedBack : MonoBehaviour
 	void Update ()
 	{
 		//on verif si j'suis pas déja en mode flash blanc
-		bool ok = true;
 		// m_bContourShader records the applied state so the shader is swapped only on a change,
 		// not every frame.
 		bool bContour = m_bContourShader;
@@ -56,7 +55,7 @@ public class HitFeedBack : MonoBehaviour
 			}
 		}
 		//sinon j'suis flash
-		else if (bContour == ok)
+		else if (bContour)
 		{
 			//si y'a plus de contour rouge car on a vu
 			if (m_Carac.m_fBloodTime <= 0)
