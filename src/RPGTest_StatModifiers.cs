@@ -25,23 +25,23 @@ public class RPGTest_StatModifiers : MonoBehaviour {
 
             stat.AddModifier(mod);
         }
-        int computeSolution = 100;
-        _t += computeSolution;
-        mods[0].Value = computeSolution;
+        int baseAdd = 100;
+        _t += baseAdd;
+        mods[0].Value = baseAdd;
         bSV = bSV && stat.StatValue == _t;
-        float computeSolution_1 = 0.5f;
+        float basePercent = 0.5f;
         // The (int) cast truncates the half of the running total: the expected value goes 100,
         // 200, 300 (200 + 100), 400, then 600 (400 + 200).
-        _t += (int)(_t * computeSolution_1);
-        mods[1].Value = computeSolution_1;
+        _t += (int)(_t * basePercent);
+        mods[1].Value = basePercent;
         bSV = bSV && stat.StatValue == _t;
-        int computeSolution_2 = 100;
-        _t += computeSolution_2;
-        mods[2].Value = computeSolution_2;
+        int totalAdd = 100;
+        _t += totalAdd;
+        mods[2].Value = totalAdd;
         bSV = bSV && stat.StatValue == _t;
-        float computeSolution_3 = 0.5f;
-        _t += (int)(_t * computeSolution_3);
-        mods[3].Value = computeSolution_3;
+        float totalPercent = 0.5f;
+        _t += (int)(_t * totalPercent);
+        mods[3].Value = totalPercent;
         bSV = bSV && stat.StatValue == _t;
     }
 
