@@ -241,12 +241,12 @@ public class MovePlayerScript : NetworkBehaviour {
 
                 // Every object outlined last frame goes back to the Standard shader before the
                 // current hover target is outlined again, so only one outline stays visible.
-                GameObject[] eyes = GameObject.FindGameObjectsWithTag("Outlined");
+                GameObject[] outlinedObjects = GameObject.FindGameObjectsWithTag("Outlined");
 
 
-                for (int i = 0; i < eyes.Length; i++)
+                for (int i = 0; i < outlinedObjects.Length; i++)
                 {
-                    if (eyes[i].layer == LayerMechant)
+                    if (outlinedObjects[i].layer == LayerMechant)
                     {
 
                         
@@ -254,9 +254,9 @@ public class MovePlayerScript : NetworkBehaviour {
                         // For enemies, the outline sits on a child mesh. It is cleared only once
                         // the ragdoll is on; otherwise the object is just untagged and the child
                         // keeps its shader until it is hovered again.
-                        if (eyes[i].GetComponent<Ragdoll>().RagdollOn)
+                        if (outlinedObjects[i].GetComponent<Ragdoll>().RagdollOn)
                         {
-                            eyes[i].transform.FindChild("fin").FindChild("polySurface7").GetComponent<Renderer>().material.shader = Shader.Find("Standard");
+                            outlinedObjects[i].transform.FindChild("fin").FindChild("polySurface7").GetComponent<Renderer>().material.shader = Shader.Find("Standard");
                         }
 
 
@@ -264,10 +264,10 @@ public class MovePlayerScript : NetworkBehaviour {
                     }
                     else
                     {
-                        eyes[i].GetComponent<Renderer>().material.shader = Shader.Find("Standard");
+                        outlinedObjects[i].GetComponent<Renderer>().material.shader = Shader.Find("Standard");
                     }
 
-                    eyes[i].tag = "Untagged";
+                    outlinedObjects[i].tag = "Untagged";
 
                 }
 
