@@ -79,7 +79,7 @@ public class MovePlayerScriptold : NetworkBehaviour {
 
         m_CaracObjet = GetComponent<CaracObjet>();
         m_CaracObjet.initCarac();
-        m_NavSimul = (NavSimul)m_CaracObjet.m_pNavigator.GetComponent<NavSimul>();
+        m_NavSimul = m_CaracObjet.m_pNavigator.GetComponent<NavSimul>();
 
         m_CaracObjet.m_pNavigator.GetComponent<NavMeshAgent>().speed = fSpeed;
 

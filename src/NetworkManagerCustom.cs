@@ -769,7 +769,7 @@ public class NetworkManagerCustom : NetworkManager
                 bPlusdepartie = true;
                 iLengthTableauGrip = iLengtTableau;
             }
-            TsPartieProposee = new string[(int)iLengthTableauGrip];
+            TsPartieProposee = new string[iLengthTableauGrip];
             TsPartieProposee[0] = "Partie rapide";
             if (sTabAdressIp != null)
             {
