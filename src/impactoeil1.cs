@@ -63,17 +63,17 @@ public class impactoeil1 : SpellsScript {
 		vLookRotation.Normalize();
 		// Smoothing times the sideways offset, clamped to the range -1 to 1 so turning never
 		// exceeds the set turn speed.
-		float fCositnemioa = m_fSmoot*localDestDir.x;
-		if(fCositnemioa*fCositnemioa >1f)
-			fCositnemioa = fCositnemioa >0 ? 1f : -1f;
-		transform.Rotate(vLookRotation       ,m_fTurnSpeed*Time.deltaTime*fCositnemioa);
+		float fTurnInput = m_fSmoot*localDestDir.x;
+		if(fTurnInput*fTurnInput >1f)
+			fTurnInput = fTurnInput >0 ? 1f : -1f;
+		transform.Rotate(vLookRotation       ,m_fTurnSpeed*Time.deltaTime*fTurnInput);
 		// Pitch input is how far the local up points along the goal, scaled and clamped the same
 		// way.
-		fCositnemioa = (transform.up.x*forward.x+transform.up.y*forward.y + transform.up.z*forward.z) * m_fSmoot ;
-		if(fCositnemioa*fCositnemioa >1f)
-			fCositnemioa = fCositnemioa >0 ? 1f : -1f;
+		fTurnInput = (transform.up.x*forward.x+transform.up.y*forward.y + transform.up.z*forward.z) * m_fSmoot ;
+		if(fTurnInput*fTurnInput >1f)
+			fTurnInput = fTurnInput >0 ? 1f : -1f;
 		// The negative sign pitches toward the goal rather than away.
-		transform.Rotate(Vector3.right      ,- m_fTurnSpeed*Time.deltaTime*fCositnemioa );
+		transform.Rotate(Vector3.right      ,- m_fTurnSpeed*Time.deltaTime*fTurnInput );
 	}
 
 	public override void SpellEnd ()
