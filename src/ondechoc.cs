@@ -63,11 +63,11 @@ public class ondechoc : SpellsScript
         // was given no vertical part.
         transform.position = new Vector3(transform.position.x, NavSimul.HauteurSol(transform.position), transform.position.z);
 
-        Vector3 channelExcess = this.transform.position - m_Depart;
+        Vector3 Deplacement = this.transform.position - m_Depart;
 
         // Distance travelled is the dot product of the offset with the flat direction, so ground
         // height changes do not count toward spacing or range.
-        if (channelExcess.x * m_Direction.x + channelExcess.z * m_Direction.z >= m_fDistanceLastRocher + m_fDistanceEntreRocher)
+        if (Deplacement.x * m_Direction.x + Deplacement.z * m_Direction.z >= m_fDistanceLastRocher + m_fDistanceEntreRocher)
         {
             GameObject Anneau = (GameObject)GameObject.Instantiate(m_pModelCailloux, m_Depart + m_Direction * m_fDistanceLastRocher, Quaternion.identity);
 
@@ -85,7 +85,7 @@ public class ondechoc : SpellsScript
         }
         
         // The wave ends half a unit past the range, or as soon as the caster is gone.
-        if (m_pTireur == null || channelExcess.x * m_Direction.x + channelExcess.z * m_Direction.z >= m_fRange + 0.5f)
+        if (m_pTireur == null || Deplacement.x * m_Direction.x + Deplacement.z * m_Direction.z >= m_fRange + 0.5f)
         {
             TriggerEndSpell();
         }
