@@ -43,14 +43,14 @@ public class spellcharge : SpellsScript
     {
         m_RigidBody = GetComponent<Rigidbody>();
 
-        Vector3 Hauteur = transform.position - m_pTireur.transform.position;
-        Hauteur.y = 0.0f;
+        Vector3 Trajectoire = transform.position - m_pTireur.transform.position;
+        Trajectoire.y = 0.0f;
         // The lifetime is the time to cover the flat distance plus one unit at speed 32: for 15
         // units that is 16/32 = 0.5 s.
-        m_fLifeTime = (Hauteur.magnitude + 1) / 32f;
-        Hauteur.Normalize();
-        Hauteur *= 32;
-        m_RigidBody.velocity = Hauteur;
+        m_fLifeTime = (Trajectoire.magnitude + 1) / 32f;
+        Trajectoire.Normalize();
+        Trajectoire *= 32;
+        m_RigidBody.velocity = Trajectoire;
 
         Vector3 Position = m_pTireur.transform.position;
         transform.position = Position;
@@ -58,7 +58,7 @@ public class spellcharge : SpellsScript
         
         
         m_pTireur.GetComponent<CaracObjet>().m_bTechniqueControl = true;
-        m_pTireur.transform.LookAt(transform.position + Hauteur);
+        m_pTireur.transform.LookAt(transform.position + Trajectoire);
     }
 
     public override void SpellUpdate()
