@@ -270,7 +270,7 @@ public class Stats : NetworkBehaviour
             if ((_Element & test) == test)
             {
                 count++;
-                tmp += (1 - STATS[((int)Defensive.ResElemMin) + (int)i]);
+                tmp += (1 - STATS[((int)Defensive.ResElemMin) + i]);
             }
             i++;
             // Bits above the fourth are never tested, because the loop stops at Element.MAX.
