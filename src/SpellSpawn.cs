@@ -21,7 +21,7 @@ public class SpellSpawn : NetworkBehaviour
         if (Clone.Prefab == null)
             return;
 
-        GameObject spellInstance = Instantiate(Clone.Prefab, pos, rot) as GameObject;
+        GameObject spellInstance = Instantiate(Clone.Prefab, pos, rot);
 
         SpellsScript spell = spellInstance.GetComponent<SpellsScript>();
         if (spell)
