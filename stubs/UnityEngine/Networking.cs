@@ -306,7 +306,7 @@ namespace UnityEngine.Networking
         void SpawnLocalPlayer()
         {
             if (playerPrefab == null) { Debug.LogError("The PlayerPrefab is empty on the NetworkManager."); return; }
-            var player = (GameObject)Instantiate(playerPrefab);
+            var player = Instantiate(playerPrefab);
             var id = player.GetComponent<NetworkIdentity>();
             if (id == null) { Debug.LogError("The PlayerPrefab does not have a NetworkIdentity."); return; }
             id.m_bLocalPlayer = true;

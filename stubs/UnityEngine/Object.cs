@@ -114,7 +114,7 @@ namespace UnityEngine
             if (rotation.HasValue) t.rotation = rotation.Value;
             if (parent == null && !position.HasValue) { t.position = srcGo.transform.position; t.rotation = srcGo.transform.rotation; }
             EngineHost.Awaken(clone);
-            return original is GameObject ? (Object)clone : (Object)map[original];
+            return original is GameObject ? clone : (Object)map[original];
         }
 
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
