@@ -37,8 +37,7 @@ namespace UnityEngine
         public WWW(string url, WWWForm form)
         {
             m_url = url;
-            byte[] body = form == null ? null : form.data;
-            Run(body);
+            Run(form == null ? null : form.data);
         }
 
         public bool isDone { get { return m_bDone; } }
