@@ -26,7 +26,7 @@ namespace UnityEngine
         static PhysicsWorld() { EngineHost.EngineReset += Reset; Reset(); }
         static void Reset()
         {
-            for (int i = 0; i < 32; i++) s_layers[i] = "";
+            for (int i = 0; i < s_layers.Length; i++) s_layers[i] = "";
             s_layers[0] = "Default"; s_layers[2] = "Ignore Raycast";
             s_areas.Clear(); s_areas["Walkable"] = 0; s_areas["Not Walkable"] = 1; s_areas["Jump"] = 2;
             s_gravity = new Vector3(0f, -9.81f, 0f);
@@ -249,7 +249,7 @@ namespace UnityEngine
             if (isKinematic) return;
             int c = (int)constraints;
             Vector3 v = velocity + dv + (accel + (useGravity ? Physics.gravity : Vector3.zero)) * dt, w = angularVelocity;
-            for (int i = 0; i < 3; i++) { if ((c & (2 << i)) != 0) v[i] = 0f; if ((c & (16 << i)) != 0) w[i] = 0f; }
+            for (int i = 0; i < 3; i++) { if ((c & ((int)RigidbodyConstraints.FreezePositionX << i)) != 0) v[i] = 0f; if ((c & ((int)RigidbodyConstraints.FreezeRotationX << i)) != 0) w[i] = 0f; }
             Vector3 pos = transform.position + v * dt;
             if (w.sqrMagnitude > 0f) transform.rotation = Quaternion.AngleAxis(w.magnitude * Mathf.Rad2Deg * dt, w.normalized) * transform.rotation;
             // Resting on the terrain: the lowest solid collider of the body (or its pivot) stays on the ground.
@@ -263,7 +263,7 @@ namespace UnityEngine
                 Vector3 lo, hi; col.Aabb(out lo, out hi);
                 bottom = any ? Mathf.Min(bottom, lo.y - transform.position.y) : lo.y - transform.position.y; any = true;
             }
-            if ((c & 4) == 0 && (any || none))
+            if ((c & (int)RigidbodyConstraints.FreezePositionY) == 0 && (any || none))
                 foreach (TerrainCollider tc in EngineHost.Live<TerrainCollider>())
                 {
                     float h;
