@@ -9,7 +9,7 @@ public class EndLevel : MonoBehaviour
 {
     private CameraPattern Cam;
     private bool Phase1Ended;
-    private bool Phase2Ended;
+    private bool Phase2Started;
     private bool OnPhase2;
     public float MaxChrono = 4.0f;
     public float SmoothingPhase1;
@@ -30,7 +30,7 @@ public class EndLevel : MonoBehaviour
         Cam.TargetOffset = new Vector3(-5f, 20f, 0f);
 
         Phase1Ended = false;
-        Phase2Ended = false;
+        Phase2Started = false;
         OnPhase2 = false;
 
         // These overwrite any values set in the Inspector, so both phases always start with zero
@@ -49,11 +49,11 @@ public class EndLevel : MonoBehaviour
        
         if (Phase1Ended) //Si la première partie est finie
         {
-            if (!Phase2Ended) //Si la dernière partie n'a pas commencée
+            if (!Phase2Started) //Si la dernière partie n'a pas commencée
             {
                 // Set at once so the phase two offsets are applied a single time, not reassigned
                 // every frame.
-                Phase2Ended = true;
+                Phase2Started = true;
 
                 Cam.TargetOffset = new Vector3(-5f, 0.0f, 0.0f);
                 Cam.Offset = new Vector3(-4f, 0f, 0f);
